@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// Toolbar button that flashes, renders the photo camera once, optionally saves the image and then
 /// animates the printed photo.
 /// </summary>
-public class CameraButton : ToolsTableButton
+public class CameraButton : ButtonListener
 {
 	private Vector3 positionWhenPressed;
 

@@ -68,7 +68,7 @@ public class CharacterHolder : MonoBehaviour {
 		
 		for(int i = 1; i < 15; i++) {
 			toolImplementations[i].Initialize();
-			toolImplementations[i].c = this;
+			toolImplementations[i].myHairDye = this;
 		}
 		
 		GameObject[] iTools = GameObject.FindGameObjectsWithTag("InteractiveTools");

@@ -18,7 +18,7 @@ public class ToolShave : ToolImplementation {
 	public override void Action (Vector3 mousePosition, Vector3 previousMousePosition, float dt) {
 		// Resets the cut tool's cutoff counter every frame because Shave falls back to
 		// ToolCut.Cut.
-		ToolCut toolCut = (ToolCut)myHairDye.toolImplementations[(int)Tools.kToolCut];
+		ToolCut toolCut = (ToolCut)myHairDye.toolImplementations[(int)ActiveTool.kToolScissors];
 		toolCut.cutoffs = 0;
 		
 		bool shaveDidHappen = false;
@@ -97,7 +97,7 @@ public class ToolShave : ToolImplementation {
 			return true;
 		}
 		
-		ToolCut toolCut = (ToolCut)myHairDye.toolImplementations[(int)Tools.kToolCut];
+		ToolCut toolCut = (ToolCut)myHairDye.toolImplementations[(int)ActiveTool.kToolScissors];
 		return toolCut.Cut(mousePosition, previousMousePosition, hair, false);
 	}
 }

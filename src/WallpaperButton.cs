@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Pressing it cycles the photo booth wallpaper on the WallpaperManager found on the same object.
 /// </summary>
-public class WallpaperButton : ToolsTableButton {
+public class WallpaperButton : ButtonListener {
 	
 	public override void ButtonHighlighted() {}
 	

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class SalonScene {
+	public static void Register() {}
+	public static void Build() {}
+}

@@ -1,0 +1,4 @@
+public enum AnimationGroup {
+	kAnimationGroupAlways,
+	kAnimationGroupBlowDry
+}

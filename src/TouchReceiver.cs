@@ -1,0 +1,5 @@
+public enum TouchReceiver {
+	kTouchReceiverNone,
+	kTouchReceiverTable,
+	kTouchReceiverCharacter
+}

@@ -1,0 +1,4 @@
+public enum WallpaperState {
+	kNormal,
+	kPhotoRoll
+}
