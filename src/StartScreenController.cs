@@ -85,6 +85,7 @@ public class StartScreenController : MonoBehaviour {
 			homeButton.enabled = false;
 			showTelvelixNews();
 		}
+		SharedGameState.Instance.didShowStartScreen = true;
 	}
 	
 	void OnEnable()

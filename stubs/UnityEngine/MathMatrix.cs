@@ -1,6 +1,4 @@
 // Plain stand-in for the Unity engine's maths: Matrix4x4 (column vectors, mRowCol, index = row + col * 4).
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Matrix4x4
@@ -40,8 +38,6 @@ namespace UnityEngine
 
 		public Vector4 GetColumn(int i) => new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]);
 		public Vector4 GetRow(int i) => new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]);
-		public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
-		public void SetRow(int i, Vector4 v) { this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w; }
 
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
 		{
@@ -102,14 +98,6 @@ namespace UnityEngine
 			m.m32 = -1f;
 			return m;
 		}
-		public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-		{
-			Matrix4x4 m = identity;
-			m.m00 = 2f / (right - left); m.m03 = -(right + left) / (right - left);
-			m.m11 = 2f / (top - bottom); m.m13 = -(top + bottom) / (top - bottom);
-			m.m22 = -2f / (zFar - zNear); m.m23 = -(zFar + zNear) / (zFar - zNear);
-			return m;
-		}
 
 		public Matrix4x4 transpose
 		{
@@ -153,10 +141,10 @@ namespace UnityEngine
 		public override int GetHashCode() => GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2) ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1);
 		public override string ToString()
 		{
-			var sb = new System.Text.StringBuilder();
+			string s = "";
 			for (int i = 0; i < 4; i++)
-				sb.Append(string.Format(CultureInfo.InvariantCulture, "{0:F5}\t{1:F5}\t{2:F5}\t{3:F5}\n", this[i, 0], this[i, 1], this[i, 2], this[i, 3]));
-			return sb.ToString();
+				s += MathFormat.F(this[i, 0], "F5") + "\t" + MathFormat.F(this[i, 1], "F5") + "\t" + MathFormat.F(this[i, 2], "F5") + "\t" + MathFormat.F(this[i, 3], "F5") + "\n";
+			return s;
 		}
 	}
 }

@@ -1,6 +1,4 @@
 // Plain stand-in for the Unity engine's maths: Quaternion (Unity's ZXY Euler order, degrees 0..360).
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Quaternion
@@ -103,7 +101,7 @@ namespace UnityEngine
 		{
 			float d = (float)(rad * 180.0 / System.Math.PI) % 360f;
 			if (d < 0f) d += 360f;
-			return d >= 360f ? 0f : d;
+			return d >= 360f ? 0f : d + 0f;
 		}
 
 		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
@@ -178,16 +176,8 @@ namespace UnityEngine
 			return m < Mathf.Epsilon ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
 
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Norm(this);
-			angle = 2f * Mathf.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
-			float s = Mathf.Sqrt(1f - q.w * q.w);
-			axis = s < 1e-6f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
-		}
-
 		public override bool Equals(object o) => o is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
 		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-		public override string ToString() => "(" + x.ToString("F1", CultureInfo.InvariantCulture) + ", " + y.ToString("F1", CultureInfo.InvariantCulture) + ", " + z.ToString("F1", CultureInfo.InvariantCulture) + ", " + w.ToString("F1", CultureInfo.InvariantCulture) + ")";
+		public override string ToString() => "(" + MathFormat.F(x, "F1") + ", " + MathFormat.F(y, "F1") + ", " + MathFormat.F(z, "F1") + ", " + MathFormat.F(w, "F1") + ")";
 	}
 }

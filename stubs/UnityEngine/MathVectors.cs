@@ -1,6 +1,4 @@
 // Plain stand-in for the Unity engine's maths: Vector2, Vector3, Vector4 (Unity semantics, no engine).
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Vector2
@@ -33,14 +31,11 @@ namespace UnityEngine
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
 		public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
 		public static float Angle(Vector2 a, Vector2 b) => Mathf.Acos(Mathf.Clamp(Dot(a.normalized, b.normalized), -1f, 1f)) * Mathf.Rad2Deg;
-		public static Vector2 ClampMagnitude(Vector2 v, float max) => v.sqrMagnitude > max * max ? v.normalized * max : v;
 		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDelta)
 		{
 			Vector2 d = target - current; float m = d.magnitude;
 			return m <= maxDelta || m == 0f ? target : current + d / m * maxDelta;
 		}
-		public static Vector2 Min(Vector2 a, Vector2 b) => new Vector2(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y));
-		public static Vector2 Max(Vector2 a, Vector2 b) => new Vector2(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y));
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
@@ -56,7 +51,7 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Vector2 v && x.Equals(v.x) && y.Equals(v.y);
 		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
 		public override string ToString() => ToString("F1");
-		public string ToString(string f) => "(" + x.ToString(f, CultureInfo.InvariantCulture) + ", " + y.ToString(f, CultureInfo.InvariantCulture) + ")";
+		public string ToString(string f) => "(" + MathFormat.F(x, f) + ", " + MathFormat.F(y, f) + ")";
 	}
 
 	public struct Vector3
@@ -89,8 +84,6 @@ namespace UnityEngine
 		public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
 
 		public static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > kEpsilon ? v / m : zero; }
-		public static float Magnitude(Vector3 v) => v.magnitude;
-		public static float SqrMagnitude(Vector3 v) => v.sqrMagnitude;
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -102,7 +95,6 @@ namespace UnityEngine
 			float n = Dot(onNormal, onNormal);
 			return n < Mathf.Epsilon ? zero : onNormal * Dot(v, onNormal) / n;
 		}
-		public static Vector3 Reflect(Vector3 dir, Vector3 normal) => -2f * Dot(normal, dir) * normal + dir;
 		public static Vector3 ClampMagnitude(Vector3 v, float max) => v.sqrMagnitude > max * max ? v.normalized * max : v;
 		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
 		{
@@ -124,7 +116,7 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
 		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
 		public override string ToString() => ToString("F1");
-		public string ToString(string f) => "(" + x.ToString(f, CultureInfo.InvariantCulture) + ", " + y.ToString(f, CultureInfo.InvariantCulture) + ", " + z.ToString(f, CultureInfo.InvariantCulture) + ")";
+		public string ToString(string f) => "(" + MathFormat.F(x, f) + ", " + MathFormat.F(y, f) + ", " + MathFormat.F(z, f) + ")";
 	}
 
 	public struct Vector4
@@ -164,6 +156,16 @@ namespace UnityEngine
 
 		public override bool Equals(object o) => o is Vector4 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z) && w.Equals(v.w);
 		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-		public override string ToString() => "(" + x.ToString("F1", CultureInfo.InvariantCulture) + ", " + y.ToString("F1", CultureInfo.InvariantCulture) + ", " + z.ToString("F1", CultureInfo.InvariantCulture) + ", " + w.ToString("F1", CultureInfo.InvariantCulture) + ")";
+		public override string ToString() => "(" + MathFormat.F(x, "F1") + ", " + MathFormat.F(y, "F1") + ", " + MathFormat.F(z, "F1") + ", " + MathFormat.F(w, "F1") + ")";
+	}
+
+	static class MathFormat
+	{
+		// Unity prints no sign on a value that rounds to zero.
+		internal static string F(float v, string f)
+		{
+			string s = v.ToString(f, System.Globalization.CultureInfo.InvariantCulture);
+			return s[0] == '-' && s.Trim('-', '0', '.') == "" ? s.Substring(1) : s;
+		}
 	}
 }

@@ -1,0 +1,164 @@
+// Plain stand-in for the Unity engine: Animation, AnimationState, AnimationClip. Clips carry only a length; states
+// advance in time each frame (nothing moves), Once clips stop and rewind at their end, queued clips follow.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class AnimationClip : Object
+	{
+		public float length;
+		public float frameRate = 30f;
+		public WrapMode wrapMode;
+		public AnimationClip() { }
+		// For the host: a clip of that name lasting length seconds.
+		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
+	}
+
+	public class AnimationState
+	{
+		bool m_Enabled;
+		public string name;
+		public AnimationClip clip;
+		public float time, speed = 1f, weight = 1f;
+		public int layer;
+		public WrapMode wrapMode;
+		public AnimationBlendMode blendMode;
+
+		public float length => clip != null ? clip.length : 0f;
+		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
+		public float normalizedSpeed { get { return length > 0f ? speed / length : 0f; } set { speed = value * length; } }
+		// A state plays while it is enabled.
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+		public void AddMixingTransform(Transform mix) { }
+		public void AddMixingTransform(Transform mix, bool recursive) { }
+		public void RemoveMixingTransform(Transform mix) { }
+
+		public static implicit operator bool(AnimationState s) => s != null;
+
+		internal void Stop() { m_Enabled = false; time = 0f; }
+	}
+
+	public class Animation : Behaviour, IEnumerable
+	{
+		List<AnimationState> m_States = new List<AnimationState>();
+		List<AnimationState> m_Queue = new List<AnimationState>();
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		public bool animatePhysics;
+		public WrapMode wrapMode;
+
+		public AnimationState this[string name] => m_States.Find(s => s.name == name);
+		public IEnumerator GetEnumerator() => m_States.ToArray().GetEnumerator();
+		public int GetClipCount() => m_States.Count;
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			AnimationState s = this[newName];
+			if (s == null) m_States.Add(s = new AnimationState { name = newName });
+			s.clip = clip;
+			s.wrapMode = clip.wrapMode;
+			if (this.clip == null) this.clip = clip;
+		}
+		public void RemoveClip(string clipName) => m_States.RemoveAll(s => s.name == clipName);
+		public void RemoveClip(AnimationClip clip) => m_States.RemoveAll(s => s.clip == clip);
+
+		public bool isPlaying => m_States.Exists(s => s.enabled);
+		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
+
+		public bool Play() => clip != null && Play(clip.name);
+		public bool Play(PlayMode mode) => clip != null && Play(clip.name, mode);
+		public bool Play(string animation) => Play(animation, PlayMode.StopSameLayer);
+		// Others stop; a state already playing goes on from where it is, a stopped one from its time (0 after a stop).
+		public bool Play(string animation, PlayMode mode)
+		{
+			AnimationState s = Find(animation);
+			if (s == null) return false;
+			foreach (AnimationState o in m_States)
+				if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) o.Stop();
+			s.enabled = true;
+			return true;
+		}
+		public void CrossFade(string animation) => Play(animation);
+		public void CrossFade(string animation, float fadeLength) => Play(animation);
+		public void CrossFade(string animation, float fadeLength, PlayMode mode) => Play(animation, mode);
+		public void Blend(string animation) => Blend(animation, 1f, 0.3f);
+		public void Blend(string animation, float targetWeight) => Blend(animation, targetWeight, 0.3f);
+		public void Blend(string animation, float targetWeight, float fadeLength)
+		{
+			AnimationState s = Find(animation);
+			if (s != null) { s.weight = targetWeight; s.enabled = true; }
+		}
+
+		public AnimationState CrossFadeQueued(string animation) => PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
+		public AnimationState CrossFadeQueued(string animation, float fadeLength) => PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
+		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) => PlayQueued(animation, queue, PlayMode.StopSameLayer);
+		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) => PlayQueued(animation, queue, mode);
+		public AnimationState PlayQueued(string animation) => PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
+		public AnimationState PlayQueued(string animation, QueueMode queue) => PlayQueued(animation, queue, PlayMode.StopSameLayer);
+		// CompleteOthers: starts from the beginning once nothing else plays; PlayNow: starts now from the beginning.
+		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
+		{
+			AnimationState s = Find(animation);
+			if (s == null) return null;
+			if (queue == QueueMode.PlayNow || (!isPlaying && m_Queue.Count == 0)) StartFromBeginning(s, mode);
+			else m_Queue.Add(s);
+			return s;
+		}
+
+		public void Stop() { foreach (AnimationState s in m_States) s.Stop(); m_Queue.Clear(); }
+		public void Stop(string name) { this[name]?.Stop(); m_Queue.RemoveAll(s => s.name == name); }
+		public void Rewind() { foreach (AnimationState s in m_States) s.time = 0f; }
+		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
+		public void Sample() { }
+
+		AnimationState Find(string animation)
+		{
+			AnimationState s = this[animation];
+			if (s == null) Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
+			return s;
+		}
+
+		void StartFromBeginning(AnimationState s, PlayMode mode)
+		{
+			s.Stop();
+			s.time = s.speed < 0f ? s.length : 0f;
+			Play(s.name, mode);
+		}
+
+		internal override void DoEnable() { if (playAutomatically && clip != null && this[clip.name] != null) Play(clip.name); }
+
+		internal override void CopyInternals()
+		{
+			List<AnimationState> states = m_States;
+			m_States = new List<AnimationState>();
+			m_Queue = new List<AnimationState>();
+			foreach (AnimationState s in states)
+			{
+				m_States.Add(new AnimationState { name = s.name, clip = s.clip, speed = s.speed, weight = s.weight, layer = s.layer, wrapMode = s.wrapMode });
+			}
+		}
+
+		// One frame: playing states move by dt * speed; at the end Once stops (time back to 0),
+		// ClampForever holds, Loop and PingPong go on (times within 1e-4 s of the end count as the end, so a clip
+		// lasts a whole number of frames); then the next queued clip starts if nothing plays.
+		internal void Advance(float dt)
+		{
+			foreach (AnimationState s in m_States)
+			{
+				if (!s.enabled) continue;
+				s.time += dt * s.speed;
+				WrapMode w = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
+				if (w == WrapMode.ClampForever) s.time = Mathf.Clamp(s.time, 0f, s.length);
+				else if (w != WrapMode.Loop && w != WrapMode.PingPong && (s.speed > 0f ? s.time >= s.length - 1e-4f : s.speed < 0f && s.time <= 1e-4f))
+					s.Stop();
+			}
+			if (m_Queue.Count > 0 && !isPlaying)
+			{
+				AnimationState next = m_Queue[0];
+				m_Queue.RemoveAt(0);
+				StartFromBeginning(next, PlayMode.StopSameLayer);
+			}
+		}
+	}
+}

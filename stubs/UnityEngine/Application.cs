@@ -1,0 +1,128 @@
+// Plain stand-in for the Unity engine: Application (levels, quit, paths), Resources, PlayerPrefs (in memory), Debug, QualitySettings, attributes.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		// The load happens at the end of the frame, as in Unity.
+		public static void LoadLevel(string name) => Engine.RequestLevel(Engine.SceneIndex(name), name);
+		public static void LoadLevel(int index) => Engine.RequestLevel(index, "" + index);
+		public static AsyncOperation LoadLevelAsync(string levelName) => Engine.RequestLevel(Engine.SceneIndex(levelName), levelName);
+		public static AsyncOperation LoadLevelAsync(int index) => Engine.RequestLevel(index, "" + index);
+		public static int loadedLevel => Engine.loadedLevel;
+		public static string loadedLevelName => Engine.loadedLevel >= 0 ? Engine.scenes[Engine.loadedLevel].Key : "";
+		public static int levelCount => Engine.scenes.Count;
+		public static bool isLoadingLevel => Engine.pendingLevel >= 0;
+
+		public static void Quit() => Engine.quitCalled = true;
+		public static void OpenURL(string url) { }
+		public static string persistentDataPath => Host.PersistentDataPath;
+		public static string temporaryCachePath => System.IO.Path.GetTempPath();
+		public static string dataPath => System.AppContext.BaseDirectory;
+		public static int targetFrameRate = -1;
+		public static bool runInBackground;
+		public static bool isEditor => false;
+		public static bool isPlaying => true;
+		public static RuntimePlatform platform => RuntimePlatform.Android;
+		public static SystemLanguage systemLanguage => SystemLanguage.English;
+	}
+
+	public static class Resources
+	{
+		// Registered prefabs and assets, then data files Resources/<path>.* next to the program (as TextAsset).
+		public static Object Load(string path) => Engine.Load(path, null);
+		public static Object Load(string path, System.Type systemTypeInstance) => Engine.Load(path, systemTypeInstance);
+		public static T Load<T>(string path) where T : Object => (T)Engine.Load(path, typeof(T));
+		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
+		public static void UnloadAsset(Object assetToUnload) { }
+	}
+
+	public static class PlayerPrefs
+	{
+		static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
+
+		public static void SetInt(string key, int value) => s_Values[key] = value;
+		public static void SetFloat(string key, float value) => s_Values[key] = value;
+		public static void SetString(string key, string value) => s_Values[key] = value;
+		public static int GetInt(string key) => GetInt(key, 0);
+		public static int GetInt(string key, int defaultValue) => s_Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+		public static float GetFloat(string key) => GetFloat(key, 0f);
+		public static float GetFloat(string key, float defaultValue) => s_Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+		public static string GetString(string key) => GetString(key, "");
+		public static string GetString(string key, string defaultValue) => s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+		public static bool HasKey(string key) => s_Values.ContainsKey(key);
+		public static void DeleteKey(string key) => s_Values.Remove(key);
+		public static void DeleteAll() => s_Values.Clear();
+		public static void Save() { }
+	}
+
+	// Each call writes one line to Host.Output.
+	public static class Debug
+	{
+		public static bool isDebugBuild => true;
+		public static void Log(object message) => Write("", message);
+		public static void Log(object message, Object context) => Write("", message);
+		public static void LogWarning(object message) => Write("Warning: ", message);
+		public static void LogWarning(object message, Object context) => Write("Warning: ", message);
+		public static void LogError(object message) => Write("Error: ", message);
+		public static void LogError(object message, Object context) => Write("Error: ", message);
+		public static void LogException(System.Exception exception)
+		{
+			string where = new System.Diagnostics.StackTrace(exception, true).GetFrame(0)?.ToString().Trim() ?? "";
+			Write("Exception: ", exception.GetType().Name + ": " + exception.Message + (where.Length > 0 ? " (at " + where + ")" : ""));
+		}
+		public static void LogException(System.Exception exception, Object context) => LogException(exception);
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+		public static void DrawRay(Vector3 start, Vector3 dir) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+		public static void Break() { }
+
+		static void Write(string prefix, object message)
+		{
+			string text = message == null ? "Null" : message.ToString();
+			Host.Output?.WriteLine(prefix + text.Replace("\r", "").Replace('\n', ' '));
+		}
+	}
+
+	public static class QualitySettings
+	{
+		public static int antiAliasing;
+		public static int vSyncCount = 1;
+	}
+
+	[System.AttributeUsage(System.AttributeTargets.Field)]
+	public sealed class SerializeField : System.Attribute { }
+
+	[System.AttributeUsage(System.AttributeTargets.Field)]
+	public sealed class HideInInspector : System.Attribute { }
+
+	[System.AttributeUsage(System.AttributeTargets.Field)]
+	public sealed class RangeAttribute : System.Attribute
+	{
+		public readonly float min, max;
+		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+	}
+
+	[System.AttributeUsage(System.AttributeTargets.Class)]
+	public sealed class ExecuteInEditMode : System.Attribute { }
+
+	[System.AttributeUsage(System.AttributeTargets.Class)]
+	public sealed class AddComponentMenu : System.Attribute
+	{
+		public AddComponentMenu(string menuName) { }
+		public AddComponentMenu(string menuName, int order) { }
+	}
+
+	// AddComponent adds the required components first, as Unity does.
+	[System.AttributeUsage(System.AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+	public sealed class RequireComponent : System.Attribute
+	{
+		internal readonly System.Type m_Type0, m_Type1, m_Type2;
+		public RequireComponent(System.Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(System.Type requiredComponent, System.Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
+		public RequireComponent(System.Type requiredComponent, System.Type requiredComponent2, System.Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
+	}
+}

@@ -1,0 +1,54 @@
+// Plain stand-in for the Unity engine: AudioClip and AudioSource. Nothing is heard; a source plays for its clip's
+// length (or on and on when it loops), so isPlaying and time behave as in Unity.
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		public float length;
+		public int frequency = 44100, channels = 1;
+		public int samples => (int)(length * frequency);
+		public bool isReadyToPlay => true;
+		// For the host: a clip of that name lasting length seconds.
+		public AudioClip(string name, float length) { this.name = name; this.length = length; }
+	}
+
+	public class AudioSource : Behaviour
+	{
+		float m_Volume = 1f;
+		bool m_Playing, m_Paused;
+		public AudioClip clip;
+		public float pitch = 1f, time, dopplerLevel = 1f, panLevel = 1f, pan, spread, minDistance = 1f, maxDistance = 500f;
+		public bool loop, mute, playOnAwake = true, ignoreListenerVolume, bypassEffects;
+		public int priority = 128;
+
+		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
+		public bool isPlaying => m_Playing && !m_Paused;
+
+		public void Play()
+		{
+			if (!m_EnableSent) { Debug.LogWarning("Can not play a disabled audio source"); return; }
+			if (clip == null) return;
+			if (!m_Paused) time = 0f;
+			m_Playing = true;
+			m_Paused = false;
+		}
+		public void Play(ulong delay) => Play();
+		public void Stop() { m_Playing = m_Paused = false; time = 0f; }
+		public void Pause() { if (m_Playing) m_Paused = true; }
+		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+
+		internal override void DoEnable() { if (playOnAwake && clip != null) Play(); }
+		internal override void DoDisable() => Stop();
+
+		internal void Advance(float dt)
+		{
+			if (!isPlaying) return;
+			if (clip == null) { Stop(); return; }
+			time += dt * Mathf.Abs(pitch);
+			if (time < clip.length - 1e-4f) return;
+			if (loop && clip.length > 0f) time %= clip.length;
+			else Stop();
+		}
+	}
+}
