@@ -218,21 +218,26 @@ public class Commands {
 	}
 
 	void Inspect(GameObject go) {
-		output.WriteLine(go.name + (go.tag != "Untagged" ? " #" + go.tag : "") + " layer " + go.layer);
+		output.WriteLine(go.name + (go.tag != "Untagged" ? " #" + go.tag : "") + " layer " + go.layer + (go.activeInHierarchy ? "" : " (inactive)"));
 		foreach (Component c in go.GetComponents<Component>()) {
 			if (c == null) continue;
 			Type type = c.GetType();
 			output.WriteLine("  " + type.Name);
+			if (c is Transform) {
+				Transform t = (Transform)c;
+				output.WriteLine("    position = " + t.position + ", localPosition = " + t.localPosition + ", eulerAngles = " + t.eulerAngles + ", localScale = " + t.localScale);
+				continue;
+			}
 			bool engine = type.Assembly == typeof(Component).Assembly;
 			foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance)) {
 				if (f.DeclaringType.Assembly == typeof(Component).Assembly && !engine) continue;
 				output.WriteLine("    " + f.Name + " = " + Show(f.GetValue(c)));
 			}
 			if (!engine) continue;
-			// The engine's components keep their state in properties.
+			// The engine's components keep part of their state in properties (settable ones, and flags such as isPlaying).
 			foreach (PropertyInfo p in type.GetProperties(BindingFlags.Public | BindingFlags.Instance)) {
-				if (p.GetIndexParameters().Length > 0 || !p.CanRead || p.DeclaringType == typeof(Component)
-					|| p.DeclaringType == typeof(UnityEngine.Object) || p.DeclaringType == typeof(Behaviour)) continue;
+				if (p.GetIndexParameters().Length > 0 || !p.CanRead || !(p.CanWrite || p.PropertyType.IsPrimitive) || p.PropertyType == typeof(Matrix4x4)
+					|| p.DeclaringType == typeof(Component) || p.DeclaringType == typeof(UnityEngine.Object)) continue;
 				string value;
 				try { value = Show(p.GetValue(c, null)); } catch (Exception e) { value = "(" + (e.InnerException ?? e).GetType().Name + ")"; }
 				output.WriteLine("    " + p.Name + " = " + value);
@@ -243,7 +248,7 @@ public class Commands {
 	static string Show(object value) {
 		if (value is UnityEngine.Object) {
 			UnityEngine.Object o = (UnityEngine.Object)value;
-			return o == null ? "null" : o.name + " (" + o.GetType().Name + ")";
+			return o == null ? "null" : (o.name + " (" + o.GetType().Name + ")").TrimStart();
 		}
 		if (value == null) return "null";
 		if (value is string) return "\"" + value + "\"";

@@ -5,8 +5,7 @@ using UnityEngine;
 // clips only give the camera moves their length. One view therefore holds the logo, the play
 // button, the three customer photos below it and the back button, all on the z = 0 plane.
 public static class IntroScenes {
-	public const float CameraMoveSeconds = 1.5f;
-	public const float JingleSeconds = 3f;
+	const float CameraMoveSeconds = 1.5f;
 
 	// One photo per customer: the model it loads and its haircut file.
 	static readonly string[,] customers = {
@@ -17,7 +16,7 @@ public static class IntroScenes {
 
 	public static void Register() {
 		Host.RegisterAsset("Materials/TransitionMaterial", Placeholders.Material());
-		Placeholders.Sound("Sounds/hs2_jingle", JingleSeconds);
+		Placeholders.Sound("Sounds/hs2_jingle", 3f);
 		Placeholders.Sound("Sounds/hs2_drumloop", 8f);
 		Placeholders.Sound("Sounds/ui_startbutton_pressed", 0.5f);
 		Placeholders.Sound("Sounds/ui_button_pressed", 0.3f);

@@ -7,7 +7,8 @@ public static class SalonScene {
 	static readonly Vector3 headLocal = new Vector3(0, 0.3f, -2.3f);
 
 	public static void Register() {
-		// Clips named by ToolSounds, ToolTowel, ToolShampoo and the SoundManager callers.
+		// Clips named by ToolSounds, ToolTowel, ToolShampoo and the SoundManager callers in the salon
+		// (IntroScenes registers the start screen's and the ui_button_pressed the home button plays).
 		Placeholders.Sound("Sounds/shave_action2", 1f);
 		foreach (string tool in new[] { "hairdry", "spray", "comb", "scissors", "grow", "shave", "razor",
 			"shower", "straightener", "curl", "frizz", "towel", "shampoo" })
@@ -19,13 +20,9 @@ public static class SalonScene {
 			Placeholders.Sound("Sounds/accessories/deco_drop_" + i, 0.4f);
 		}
 		Placeholders.Sound("Sounds/camera_action", 1f);
-		Placeholders.Sound("Sounds/ui_button_pressed", 0.3f);
-		Placeholders.Sound("Sounds/ui_startbutton_pressed", 0.6f);
 		Placeholders.Sound("Sounds/shower_action3_2", 1f);
 		Placeholders.Sound("Sounds/photobooth_background_action", 0.8f);
 		Placeholders.Sound("Sounds/customer_enters", 1.5f);
-		Placeholders.Sound("Sounds/hs2_jingle", 4f);
-		Placeholders.Sound("Sounds/hs2_drumloop", 8f);
 
 		Host.RegisterPrefab("Hair/ShampooPlane", ShampooPlane);
 		Host.RegisterPrefab("Particles/ShampooParticle", delegate {

@@ -25,12 +25,16 @@ public static class SalonStreet {
 		Host.RegisterPrefab("OutdoorObjects/" + p[0], () => {
 			GameObject go = new GameObject((string)p[0]);
 			OutdoorObject o = go.AddComponent<OutdoorObject>();
+			// Lanes behind the salon, on the far side from the camera.
+			float back = Mathf.Sign(Camera.main.transform.forward.z);
 			o.speed = (float)p[1];
-			o.zOffsetLeft = (float)p[2];
-			o.zOffsetRight = (float)p[3];
+			o.zOffsetLeft = (float)p[2] * back;
+			o.zOffsetRight = (float)p[3] * back;
 			o.soundClip = (string)p[4];
 			o.mesh = Mesh(go, "mesh", Vector3.zero);
-			Placeholders.Clips(o.mesh, "idle", 1f).Play("idle");
+			Animation idle = Placeholders.Clips(o.mesh, "idle", 1f);
+			idle.clip = idle["idle"].clip;
+			idle["idle"].wrapMode = WrapMode.Loop;
 			return go;
 		});
 	}
@@ -44,25 +48,31 @@ public static class SalonStreet {
 	}
 
 	public static void Build() {
+		// Places relative to the start page's middle as the camera sees it: r to the right, y up, d
+		// behind the customer's z = 0 plane.
+		Transform cam = GameObject.Find("Main Camera").transform;
+		Vector3 page = new Vector3(GameObject.Find("CameraHolder").transform.position.x, 0, 0);
+		System.Func<float, float, float, Vector3> at = (r, y, d) => page + cam.right * r + Vector3.up * y + cam.forward * d;
+
 		// Outside, behind the back wall's window: walls and sign of the houses across, the street.
 		GameObject street = new GameObject("Street");
-		GameObject walls = Mesh(street, "OutdoorWalls", new Vector3(-1, 2, 8));
-		GameObject sign = Mesh(street, "OutsideSign", new Vector3(-1, 3, 7.9f));
-		GameObject outside = Mesh(street, "OutsideObjects", new Vector3(-1, 0.5f, 7.5f));
+		GameObject walls = Mesh(street, "OutdoorWalls", at(1, 2, 8));
+		GameObject sign = Mesh(street, "OutsideSign", at(1, 3, 7.9f));
+		GameObject outside = Mesh(street, "OutsideObjects", at(1, 0.5f, 7.5f));
 
 		OutdoorObjects passersBy = Placeholders.Child(street, "OutdoorObjects", Vector3.zero).AddComponent<OutdoorObjects>();
 		passersBy.maxNumberOfObjects = 4;
 		// spawnPosition2 lies left of spawnPosition1 (OutdoorObject marks a start left of its target as goingLeft).
-		passersBy.spawnPosition1 = new Vector3(6, 0.4f, 6);
-		passersBy.spawnPosition2 = new Vector3(-10, 0.4f, 6);
+		passersBy.spawnPosition1 = new Vector3(6, 0.4f, 0);
+		passersBy.spawnPosition2 = new Vector3(-10, 0.4f, 0);
 		foreach (object[] p in cars) passersBy.cars.Add((string)p[0]);
 		foreach (object[] p in pedestrians) passersBy.pedestrians.Add((string)p[0]);
 
 		// The clock on the back wall, above the customer of the start page.
-		GameObject clockObject = Mesh(null, "Clock", new Vector3(-2.6f, 2.85f, 1.9f));
+		GameObject clockObject = Mesh(null, "Clock", at(-0.6f, 2.85f, 1.9f));
 		Clock clock = clockObject.AddComponent<Clock>();
-		clock.hoursArm = Mesh(clockObject, "hours_arm", new Vector3(0, 0, -0.02f));
-		clock.minutesArm = Mesh(clockObject, "minutes_arm", new Vector3(0, 0, -0.03f));
+		clock.hoursArm = Mesh(clockObject, "hours_arm", -0.02f * cam.forward);
+		clock.minutesArm = Mesh(clockObject, "minutes_arm", -0.03f * cam.forward);
 		clock.outdoorWalls = walls;
 		clock.outsideSign = sign;
 		clock.outsideObjects = outside;
@@ -73,7 +83,7 @@ public static class SalonStreet {
 		};
 
 		// The radio on the shelf right of the start page's customer.
-		GameObject radio = Mesh(null, "Radio", new Vector3(-0.9f, 2.45f, 1f));
+		GameObject radio = Mesh(null, "Radio", at(1.1f, 2.45f, 1));
 		radio.tag = "GUI";
 		Placeholders.Box(radio, new Vector3(0.5f, 0.3f, 0.25f));
 		Placeholders.Source(radio, 120f, true);
@@ -88,7 +98,8 @@ public static class SalonStreet {
 
 		new GameObject("FingerMarker").AddComponent<MoveToFinger>();
 
-		GameObject hud = Placeholders.Child(GameObject.Find("CameraHolder"), "DebugHud", new Vector3(0, 0, -3));
+		GameObject hud = Placeholders.Child(cam.parent.gameObject, "DebugHud", cam.localPosition + cam.localRotation * Vector3.forward);
+		hud.transform.localRotation = cam.localRotation;
 		GameObject testLoad = Mesh(hud, "TestLoadButton", new Vector3(-0.25f, 0.5f, 0));
 		testLoad.tag = "GUI";
 		Placeholders.Box(testLoad, new Vector3(0.1f, 0.1f, 0.02f));
@@ -102,8 +113,5 @@ public static class SalonStreet {
 		// FingerGestures toolbox gestures on the same button.
 		hello.AddComponent<TBTap>();
 		hello.AddComponent<TBLongPress>();
-
-		// The photo booth's render-texture camera tells when its render is done.
-		GameObject.Find("CameraPhoto").AddComponent<RenderTextureCamera>();
 	}
 }

@@ -28,9 +28,9 @@ public static class SalonToolsTable {
 		}
 
 		pages[0].AddComponent<ToolGroup>().groupIndex = 0;
-		Page(pages[1], 1, ToolHolder(pages[1], ActiveTool.kToolCurler, -0.6f), ToolHolder(pages[1], ActiveTool.kToolStraightener, -0.36f),
-			ToolHolder(pages[1], ActiveTool.kToolFrizzer, -0.12f), ToolHolder(pages[1], ActiveTool.kToolGrower, 0.12f),
-			ToolHolder(pages[1], ActiveTool.kToolRazor, 0.36f), ToolHolder(pages[1], ActiveTool.kToolTowel, 0.6f));
+		Page(pages[1], 1, ToolHolder(pages[1], "Curler", ActiveTool.kToolCurler, -0.6f), ToolHolder(pages[1], "Straightener", ActiveTool.kToolStraightener, -0.36f),
+			ToolHolder(pages[1], "Frizzer", ActiveTool.kToolFrizzer, -0.12f), ToolHolder(pages[1], "Grower", ActiveTool.kToolGrower, 0.12f),
+			ToolHolder(pages[1], "Razor", ActiveTool.kToolRazor, 0.36f), ToolHolder(pages[1], "Towel", ActiveTool.kToolTowel, 0.6f));
 
 		// The photo booth page's tool is the camera slot; its holder takes no touch and hides the marker.
 		GameObject cameraTool = Placeholders.Child(pages[2], "PhotoBoothTool", new Vector3(0, toolY, toolZ));
@@ -39,9 +39,9 @@ public static class SalonToolsTable {
 		camera.skipActiveAndInactiveAnimations = true;
 		Page(pages[2], 2, cameraTool).toolHolders = new GameObject[0];
 
-		Page(pages[3], 3, ToolHolder(pages[3], ActiveTool.kToolComb, -0.5f), ToolHolder(pages[3], ActiveTool.kToolScissors, -0.25f),
-			ToolHolder(pages[3], ActiveTool.kToolShampoo, 0), ToolHolder(pages[3], ActiveTool.kToolBlowDryer, 0.25f),
-			ToolHolder(pages[3], ActiveTool.kToolShaver, 0.5f));
+		Page(pages[3], 3, ToolHolder(pages[3], "Comb", ActiveTool.kToolComb, -0.5f), ToolHolder(pages[3], "Scissors", ActiveTool.kToolScissors, -0.25f),
+			ToolHolder(pages[3], "Shampoo", ActiveTool.kToolShampoo, 0), ToolHolder(pages[3], "BlowDryer", ActiveTool.kToolBlowDryer, 0.25f),
+			ToolHolder(pages[3], "Shaver", ActiveTool.kToolShaver, 0.5f));
 
 		Page(pages[4], 4, Bucket(pages[4], "Red", -0.6f, new Color(0.8f, 0.1f, 0.1f), new Color(0.9f, 0.2f, 0.2f), new Color(1, 0.3f, 0.3f), new Color(1, 0.5f, 0.5f), false),
 			Bucket(pages[4], "Blue", -0.36f, new Color(0.1f, 0.2f, 0.8f), new Color(0.2f, 0.3f, 0.9f), new Color(0.3f, 0.4f, 1), new Color(0.5f, 0.6f, 1), false),
@@ -81,8 +81,8 @@ public static class SalonToolsTable {
 	}
 
 	// A tool on the table: the holder (Tool, box collider) > modelHolder > model, both with the selection clips.
-	static GameObject ToolHolder(GameObject page, ActiveTool id, float x) {
-		GameObject holder = Placeholders.Child(page, "Tool_" + id.ToString().Substring(5), new Vector3(x, toolY, toolZ));
+	static GameObject ToolHolder(GameObject page, string name, ActiveTool id, float x) {
+		GameObject holder = Placeholders.Child(page, "Tool_" + name, new Vector3(x, toolY, toolZ));
 		Placeholders.Box(holder, new Vector3(0.2f, 0.18f, 0.05f));
 		AddTool(holder, id, Placeholders.Child(holder, "ModelHolder", Vector3.zero));
 		return holder;
@@ -126,7 +126,8 @@ public static class SalonToolsTable {
 		GameObject go = Placeholders.Child(page, "ShowerHandle", new Vector3(x, toolY, toolZ));
 		Placeholders.Box(go, new Vector3(0.2f, 0.2f, 0.05f));
 		GameObject head = Placeholders.Child(go, "showerHandle", Vector3.zero);
-		AddTool(go, ActiveTool.kToolShower, head);
+		// Taking the handle is using it: the touch goes on to the customer, the handle following the finger.
+		AddTool(go, ActiveTool.kToolShower, head).InstantOn = true;
 		GameObject hose = Placeholders.Child(page, "ShowerHose", Vector3.zero);
 		hose.AddComponent<LineRenderer>();
 		ShowerHandle handle = go.AddComponent<ShowerHandle>();

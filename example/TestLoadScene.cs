@@ -19,16 +19,14 @@ public static class TestLoadScene {
 		logo.AddComponent<MeshRenderer>().material = Placeholders.Material();
 		logo.AddComponent<AutoPlacement>().padding = new Vector2(10, 10);
 
-		// Built inactive so that LocalizedGUITexture's Awake sees its fields set, as loaded from a scene.
 		GameObject label = new GameObject("LoadingLabel");
-		label.SetActive(false);
 		label.transform.position = new Vector3(0.5f, 0.5f, 0);
+		label.transform.localScale = Vector3.zero;
 		GUITexture loading = label.AddComponent<GUITexture>();
 		loading.pixelInset = new Rect(-128, -32, 256, 64);
 		LocalizedGUITexture localized = label.AddComponent<LocalizedGUITexture>();
-		localized.languages = new string[] { "German", "French" };
-		localized.textures = new Texture2D[] { Placeholders.Texture(300, 64), Placeholders.Texture(280, 64) };
+		localized.languages = new string[] { "English", "German", "French" };
+		localized.textures = new Texture2D[] { Placeholders.Texture(240, 60), Placeholders.Texture(300, 64), Placeholders.Texture(280, 64) };
 		localized.defaultTexture = Placeholders.Texture(256, 64);
-		label.SetActive(true);
 	}
 }

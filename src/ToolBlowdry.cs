@@ -43,6 +43,7 @@ public class ToolBlowdry : ToolImplementation {
 		if (!didBlow) return;
 		
 		hair.wetFactor -= .3f*dt;
+		if (hair.wetFactor < 0) hair.wetFactor = 0;
 		hair.UpdateColors();
 		
 		if (hair.isShaved) return;

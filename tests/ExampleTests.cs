@@ -40,8 +40,7 @@ public class ExampleTests {
 
 	[Fact]
 	public void EachTouchCommandRunsItsFrames() {
-		Play("down 1 100 100");
-		Assert.Equal(1, Time.frameCount);
+		Game.Boot();
 		Commands commands = new Commands(new StringWriter());
 		commands.Run("down 1 100 100");
 		Assert.Equal(1, Time.frameCount);
@@ -65,42 +64,30 @@ public class ExampleTests {
 
 	static string PlayInSalon(params string[] lines) {
 		Game.Boot();
-		Application.LoadLevel("Salon");
-		Host.Step();
 		StringWriter output = new StringWriter();
 		Commands commands = new Commands(output);
+		Application.LoadLevel("Salon");
 		foreach (string line in lines) commands.Run(line);
 		return output.ToString();
 	}
 
 	[Fact]
-	public void SalonOpensWithItsBaseObjects() {
-		string output = PlayInSalon("wait 1", "tree", "inspect SetupScene");
-		Assert.Contains("SelectCharacterButtonGUI", output);
-		Assert.Contains("TouchHandler", output);
+	public void SalonOpensWithItsBaseObjectsAndInspectShowsTheirFields() {
+		string output = PlayInSalon("wait 1", "tree", "inspect SetupScene", "inspect razor");
+		Assert.Contains("  SelectCharacterButtonGUI  (HomeButton)", output);
+		Assert.Contains("TouchHandler  (TouchHandler)", output);
+		Assert.Contains("  HeadCollider layer 2  (BoxCollider)", output);
 		Assert.Contains("cameraHolder = CameraHolder (GameObject)", output);
-		Assert.Contains("CharacterHolder", output);
+		Assert.Contains("    loop = True", output);
+		Assert.Contains("    isPlaying = False", output);
 		Assert.NotNull(GameObject.Find("Debug").GetComponent<SaveHair>());
 		Assert.DoesNotContain("Exception", output);
 	}
 
 	[Fact]
-	public void HomeButtonGoesBackToTheStartScreen() {
-		PlayInSalon("wait 1", "down 0 HomeButtonHigh", "up 0", "wait 3");
-		Assert.NotNull(GameObject.Find("PlayButton"));
-		Assert.Null(GameObject.Find("SetupScene"));
-	}
-
-	[Fact]
-	public void HomeButtonReleasedOutsideStays() {
+	public void HomeButtonPressedButReleasedOutsideStaysInTheSalon() {
 		PlayInSalon("wait 1", "down 0 HomeButtonHigh", "move 0 500 400", "up 0", "wait 3");
-		Assert.NotNull(GameObject.Find("SetupScene"));
-	}
-
-	[Fact]
-	public void EscapeInTheSalonGoesBackToTheStartScreen() {
-		PlayInSalon("wait 1", "key escape", "wait 3");
-		Assert.NotNull(GameObject.Find("PlayButton"));
-		Assert.Null(GameObject.Find("SetupScene"));
+		Assert.Equal("Salon", Application.loadedLevelName);
+		Assert.Equal(new Rect(16, -112, 96, 96), GameObject.Find("HomeButtonHigh").guiTexture.pixelInset);
 	}
 }

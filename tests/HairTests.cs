@@ -133,9 +133,10 @@ public class HairTests {
 		hair.limitLength();
 		Assert.Equal(1.3f, hair.length);
 		hair.length = 0.01f;
+		hair.p[1] = new Vector2(0, -0.001f);
 		hair.ensureMinimumLength();
 		Assert.Equal(0.08f, hair.length);
-		Assert.Equal(0.08f / 3, Vector2.Distance(hair.p[0], hair.p[1]), 4);
+		Near(new Vector2(0, -0.08f / 3), hair.p[1]);
 	}
 
 	[Fact]

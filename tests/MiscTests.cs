@@ -10,9 +10,8 @@ public class MiscTests {
 	Commands Salon() {
 		Game.Boot();
 		Commands c = new Commands(log);
-		c.Run("wait 1");
-		Application.LoadLevel("Salon");
-		c.Run("wait 0.5");
+		foreach (string line in new[] { "wait 1", "tap PlayButton", "wait 2", "tap PhotoAnton", "wait 3" }) c.Run(line);
+		Assert.NotNull(GameObject.Find("SetupScene"));
 		return c;
 	}
 
@@ -35,6 +34,7 @@ public class MiscTests {
 		Dictionary<OutdoorObject, Vector3> last = new Dictionary<OutdoorObject, Vector3>();
 		Dictionary<OutdoorObject, int> age = new Dictionary<OutdoorObject, int>();
 		int removed = 0, faded = 0, most = 0;
+		foreach (Transform t in street) { last[t.GetComponent<OutdoorObject>()] = t.position; age[t.GetComponent<OutdoorObject>()] = 0; }
 		for (int frame = 0; frame < 40 * 60; frame++) {
 			Host.Step();
 			int added = 0;
@@ -142,7 +142,6 @@ public class MiscTests {
 	public void TestLoadButtonOpensTestLoadOnceWhichLoadsTheNextTestCustomer() {
 		Commands c = Salon();
 		int model = SharedGameState.Instance.testModel;
-		string customer = SharedGameState.Instance.currentModel;
 		foreach (string press in new[] { "down 0 TestLoadButton", "up 0", "down 0 TestLoadButton", "up 0", "wait 1" }) c.Run(press);
 		Assert.NotNull(GameObject.Find("TestLoad"));
 		Assert.Single(log.ToString().Split('\n'), l => l.Contains("loading: TestLoad"));
@@ -151,8 +150,10 @@ public class MiscTests {
 		Assert.True(Near(new Vector2(32, 768 - 32), OnScreen("Logo")));
 		GUITexture label = GameObject.Find("LoadingLabel").guiTexture;
 		LocalizedGUITexture localized = label.GetComponent<LocalizedGUITexture>();
+		// The system language's texture, and the inset takes its size.
 		int i = System.Array.IndexOf(localized.languages, Application.systemLanguage.ToString());
-		Assert.Same(i < 0 ? localized.defaultTexture : localized.textures[i], label.texture);
+		Assert.Same(localized.textures[i], label.texture);
+		Assert.Equal(new Rect(-128, -32, label.texture.width, label.texture.height), label.pixelInset);
 
 		c.Run("wait 3.5");
 		Assert.NotNull(GameObject.Find("TestLoad"));
@@ -161,27 +162,26 @@ public class MiscTests {
 		Assert.Equal(next, SharedGameState.Instance.testModel);
 		Assert.Equal(next % 2 == 0 ? "Havanna" : "Mac", SharedGameState.Instance.currentModel);
 		Assert.NotNull(GameObject.Find("SetupScene"));
-		SharedGameState.Instance.currentModel = customer;
 	}
 
 	[Fact]
 	public void TestLoadWithoutStartMenuGoesToTheStartScreen() {
 		Commands c = Salon();
+		int model = SharedGameState.Instance.testModel;
 		Application.LoadLevel("TestLoad");
 		Host.Step();
 		GameObject.Find("TestLoad").GetComponent<TestLoad>().startMenu = false;
 		c.Run("wait 7");
 		Assert.Contains("loading: StartScreen", log.ToString());
+		Assert.Equal(model, SharedGameState.Instance.testModel);
 	}
 
 	[Fact]
-	public void RenderTextureCameraMarksOnlyARenderAfterStartRender() {
-		Salon();
-		RenderTextureCamera photo = GameObject.Find("CameraPhoto").GetComponent<RenderTextureCamera>();
-		photo.camera.Render();
-		Assert.False(photo.didFinishRender);
-		photo.StartRender();
-		photo.camera.Render();
-		Assert.True(photo.didFinishRender);
+	public void StartScreenPhotosAreRenderedOnceAfterStartRender() {
+		Game.Boot();
+		new Commands(log).Run("wait 1");
+		RenderTextureCamera photos = GameObject.Find("PhotoCamera").GetComponent<RenderTextureCamera>();
+		Assert.True(photos.shouldRender && photos.didFinishRender);
+		Assert.False(photos.camera.enabled);
 	}
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using TelvelixGrowTool;
@@ -10,11 +11,11 @@ public class StartTests {
 	Commands commands;
 
 	void Boot() {
-		Facade.Calls.Clear();
 		ParentalLock.visible = false;
 		SharedGameState.Instance.didShowStartScreen = false;
 		commands = new Commands(log);
 		Game.Boot();
+		Facade.Calls.Clear();
 	}
 
 	void Run(params string[] lines) {
@@ -34,6 +35,7 @@ public class StartTests {
 
 	static Animation CameraClips => GameObject.Find("CameraGroup").animation;
 	static GUITexture HomeButtonTexture => GameObject.Find("HomeButtonHigh").guiTexture;
+	static string Seconds(float s) => s.ToString(CultureInfo.InvariantCulture);
 	static bool Called(string call) => Facade.Calls.Contains(call);
 
 	static AudioSource Playing(string objectName, string clipName) =>
@@ -63,14 +65,16 @@ public class StartTests {
 		Assert.Equal(new[] { "save_snapshots_enabled", Parents.ParentsPrefsKey, Promo.PromoPrefsKey },
 			AndroidSettings.RegisteredSettings.Skip(AndroidSettings.RegisteredSettings.Count - 3).Select(s => s.key));
 
-		Run("tap PhotoAnton", "wait 0.8");
+		Run("wait 0.3", "tap PhotoAnton", "wait 0.3");
 		Assert.True(Called("Facade.ShowGUI(True, False)"));
 		Assert.NotNull(Playing("Main Camera", "hs2_jingle"));
 		Assert.Equal(1, logo.speed);
+		AudioSource jingle = Playing("Main Camera", "hs2_jingle");
+		Run("wait " + Seconds(jingle.clip.length - jingle.time - 0.1f));
+		Assert.True(jingle.isPlaying);
 		Assert.Null(Playing("Main Camera", "hs2_drumloop"));
-
-		Run("wait 2.5");
-		Assert.Null(Playing("Main Camera", "hs2_jingle"));
+		Run("wait 0.2");
+		Assert.False(jingle.isPlaying);
 		Assert.True(Playing("Main Camera", "hs2_drumloop").loop);
 		// The photo tapped before Play chose nothing.
 		Assert.Equal(Vector3.one, GameObject.Find("PhotoAnton").transform.localScale);
@@ -164,7 +168,7 @@ public class StartTests {
 	}
 
 	[Theory]
-	[InlineData("tap SelectCharacterButtonGUI")]
+	[InlineData("tap HomeButtonHigh")]
 	[InlineData("key escape")]
 	public void LeavingTheSalonOpensTheStartScreenStraightOnThePhotos(string leave) {
 		GoToPhotos();

@@ -148,7 +148,7 @@ namespace UnityEngine
 			{
 				if (!s.enabled) continue;
 				s.time += dt * s.speed;
-				WrapMode w = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
+				WrapMode w = s.wrapMode != WrapMode.Default ? s.wrapMode : s.clip != null && s.clip.wrapMode != WrapMode.Default ? s.clip.wrapMode : wrapMode;
 				if (w == WrapMode.ClampForever) s.time = Mathf.Clamp(s.time, 0f, s.length);
 				else if (w != WrapMode.Loop && w != WrapMode.PingPong && (s.speed > 0f ? s.time >= s.length - 1e-4f : s.speed < 0f && s.time <= 1e-4f))
 					s.Stop();

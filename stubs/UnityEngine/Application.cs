@@ -9,22 +9,12 @@ namespace UnityEngine
 		public static void LoadLevel(string name) => Engine.RequestLevel(Engine.SceneIndex(name), name);
 		public static void LoadLevel(int index) => Engine.RequestLevel(index, "" + index);
 		public static AsyncOperation LoadLevelAsync(string levelName) => Engine.RequestLevel(Engine.SceneIndex(levelName), levelName);
-		public static AsyncOperation LoadLevelAsync(int index) => Engine.RequestLevel(index, "" + index);
 		public static int loadedLevel => Engine.loadedLevel;
 		public static string loadedLevelName => Engine.loadedLevel >= 0 ? Engine.scenes[Engine.loadedLevel].Key : "";
-		public static int levelCount => Engine.scenes.Count;
-		public static bool isLoadingLevel => Engine.pendingLevel >= 0;
 
 		public static void Quit() => Engine.quitCalled = true;
-		public static void OpenURL(string url) { }
 		public static string persistentDataPath => Host.PersistentDataPath;
-		public static string temporaryCachePath => System.IO.Path.GetTempPath();
-		public static string dataPath => System.AppContext.BaseDirectory;
 		public static int targetFrameRate = -1;
-		public static bool runInBackground;
-		public static bool isEditor => false;
-		public static bool isPlaying => true;
-		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
 	}
 
@@ -33,9 +23,7 @@ namespace UnityEngine
 		// Registered prefabs and assets, then data files Resources/<path>.* next to the program (as TextAsset).
 		public static Object Load(string path) => Engine.Load(path, null);
 		public static Object Load(string path, System.Type systemTypeInstance) => Engine.Load(path, systemTypeInstance);
-		public static T Load<T>(string path) where T : Object => (T)Engine.Load(path, typeof(T));
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 
 	public static class PlayerPrefs
@@ -54,31 +42,22 @@ namespace UnityEngine
 		public static bool HasKey(string key) => s_Values.ContainsKey(key);
 		public static void DeleteKey(string key) => s_Values.Remove(key);
 		public static void DeleteAll() => s_Values.Clear();
-		public static void Save() { }
 	}
 
 	// Each call writes one line to Host.Output.
 	public static class Debug
 	{
-		public static bool isDebugBuild => true;
 		public static void Log(object message) => Write("", message);
-		public static void Log(object message, Object context) => Write("", message);
 		public static void LogWarning(object message) => Write("Warning: ", message);
-		public static void LogWarning(object message, Object context) => Write("Warning: ", message);
 		public static void LogError(object message) => Write("Error: ", message);
-		public static void LogError(object message, Object context) => Write("Error: ", message);
 		public static void LogException(System.Exception exception)
 		{
-			string where = new System.Diagnostics.StackTrace(exception, true).GetFrame(0)?.ToString().Trim() ?? "";
-			Write("Exception: ", exception.GetType().Name + ": " + exception.Message + (where.Length > 0 ? " (at " + where + ")" : ""));
+			System.Diagnostics.StackFrame f = new System.Diagnostics.StackTrace(exception, true).GetFrame(0);
+			System.Reflection.MethodBase m = f?.GetMethod();
+			string where = m == null ? "" : " (at " + m.DeclaringType?.Name + "." + m.Name +
+				(f.GetFileName() == null ? "" : " in " + System.IO.Path.GetFileName(f.GetFileName()) + ":" + f.GetFileLineNumber()) + ")";
+			Write("Exception: ", exception.GetType().Name + ": " + exception.Message + where);
 		}
-		public static void LogException(System.Exception exception, Object context) => LogException(exception);
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
 
 		static void Write(string prefix, object message)
 		{
@@ -90,7 +69,6 @@ namespace UnityEngine
 	public static class QualitySettings
 	{
 		public static int antiAliasing;
-		public static int vSyncCount = 1;
 	}
 
 	[System.AttributeUsage(System.AttributeTargets.Field)]
@@ -98,13 +76,6 @@ namespace UnityEngine
 
 	[System.AttributeUsage(System.AttributeTargets.Field)]
 	public sealed class HideInInspector : System.Attribute { }
-
-	[System.AttributeUsage(System.AttributeTargets.Field)]
-	public sealed class RangeAttribute : System.Attribute
-	{
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-	}
 
 	[System.AttributeUsage(System.AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : System.Attribute { }

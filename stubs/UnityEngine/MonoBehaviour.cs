@@ -7,14 +7,11 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool m_Started;
-		public bool useGUILayout = true;
 
 		internal override void DoAwake() => Engine.Call(this, "Awake");
 		internal override void DoEnable() => Engine.Call(this, "OnEnable");
 		internal override void DoDisable() => Engine.Call(this, "OnDisable");
 		internal override void DoDestroy() => Engine.Call(this, "OnDestroy");
-
-		public static void print(object message) => Debug.Log(message);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Routine.Start(this, routine, null);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -31,24 +28,7 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) => Routine.Stop(this, r => r.method == methodName);
 		public void StopCoroutine(IEnumerator routine) => Routine.Stop(this, r => r.it == routine);
 		public void StopCoroutine(Coroutine routine) => Routine.Stop(this, r => r.handle == routine);
-		public void StopAllCoroutines() => Routine.Stop(this, r => r.method == null || r.method[0] != '\0');
-
-		public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1f);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-			Routine.Start(this, Invoker(methodName, time, repeatRate), "\0" + methodName);
-		IEnumerator Invoker(string methodName, float time, float repeatRate)
-		{
-			yield return new WaitForSeconds(time);
-			while (true)
-			{
-				Engine.InvokeMethod(this, methodName, null, false);
-				if (repeatRate < 0f) yield break;
-				yield return new WaitForSeconds(repeatRate);
-			}
-		}
-		public void CancelInvoke() => Routine.Stop(this, r => r.method != null && r.method[0] == '\0');
-		public void CancelInvoke(string methodName) => Routine.Stop(this, r => r.method == "\0" + methodName);
-		public bool IsInvoking(string methodName) => Routine.all.Exists(r => !r.done && r.owner == this && r.method == "\0" + methodName);
+		public void StopAllCoroutines() => Routine.Stop(this, r => true);
 	}
 
 	public class YieldInstruction { }
@@ -69,9 +49,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress => isDone ? 1f : 0f;
-		public int priority;
-		public bool allowSceneActivation = true;
 	}
 
 	// One running coroutine. Resumed by the frame loop: after Update (null, WaitForSeconds, AsyncOperation)

@@ -62,12 +62,6 @@ namespace UnityEngine
 		public int GetChildCount() => m_Children.Count;
 		public Transform GetChild(int index) => m_Children[index];
 		public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.m_Parent) if ((object)t == parent) return true;
-			return false;
-		}
-		public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.parent = null; }
 
 		// A child by name, or a path of names separated by '/'; inactive children are found too.
 		public Transform Find(string name)
@@ -83,24 +77,19 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string name) => Find(name);
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 q = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
 			return m_Parent == null ? q : m_Parent.TransformPoint(q);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 q = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
 			return Divide(Quaternion.Inverse(m_LocalRotation) * (q - m_LocalPosition), m_LocalScale);
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
 		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public Vector3 InverseTransformDirection(float x, float y, float z) => InverseTransformDirection(new Vector3(x, y, z));
 		// A vector with rotation and scale but no translation, back into local space.
 		internal Vector3 InverseTransformVector(Vector3 v)
 		{
@@ -117,30 +106,6 @@ namespace UnityEngine
 			}
 		}
 		public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
-
-		public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-		public void Translate(Vector3 translation, Space relativeTo) =>
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-		public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
-		public void Rotate(Vector3 eulerAngles) => Rotate(eulerAngles, Space.Self);
-		public void Rotate(Vector3 eulerAngles, Space relativeTo) => Rotate(Quaternion.Euler(eulerAngles), relativeTo);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-		public void Rotate(float x, float y, float z, Space relativeTo) => Rotate(new Vector3(x, y, z), relativeTo);
-		public void Rotate(Vector3 axis, float angle) => Rotate(Quaternion.AngleAxis(angle, axis), Space.Self);
-		public void Rotate(Vector3 axis, float angle, Space relativeTo) => Rotate(Quaternion.AngleAxis(angle, axis), relativeTo);
-		void Rotate(Quaternion q, Space relativeTo)
-		{
-			if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
-			else rotation = q * rotation;
-		}
-		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 d = worldPosition - position;
-			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
-		}
 
 		static Vector3 Divide(Vector3 a, Vector3 b) =>
 			new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
