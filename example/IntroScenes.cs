@@ -23,7 +23,9 @@ public static class IntroScenes {
 	}
 
 	public static void BuildIntro() {
-		new GameObject("FingerGestures").AddComponent<FingerGestures>();
+		GameObject fingerGestures = new GameObject("FingerGestures");
+		fingerGestures.AddComponent<FingerGestures>();
+		fingerGestures.AddComponent<TBInputManager>();
 		new GameObject("IntroPlayer").AddComponent<IntroPlayer>();
 	}
 

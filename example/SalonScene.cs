@@ -47,9 +47,11 @@ public static class SalonScene {
 	}
 
 	public static void Build() {
-		// The table starts on page 3 (x = 4 - 2 * 3); the camera looks +z at the z = 0 plane from z = -1.7.
+		// The table starts on page 3 (x = 4 - 2 * 3); the camera looks -z at the z = 0 plane from z = 1.7,
+		// as the scripts' screen-to-world distances (camera z) expect.
 		GameObject holder = Placeholders.Child(null, "CameraHolder", new Vector3(-2, 1.6f, 2.3f));
-		GameObject cam = Placeholders.Child(holder, "Main Camera", new Vector3(0, 0, -4));
+		GameObject cam = Placeholders.Child(holder, "Main Camera", new Vector3(0, 0, -0.6f));
+		cam.transform.localRotation = Quaternion.Euler(0, 180, 0);
 		cam.tag = "MainCamera";
 		Camera camera = cam.AddComponent<Camera>();
 		camera.fieldOfView = 60;
@@ -69,7 +71,8 @@ public static class SalonScene {
 		BuildHomeButton();
 		new GameObject("AndroidBackButton").AddComponent<AndroidBackButton>();
 		new GameObject("BubbleParticlesHolder");
-		new GameObject("Debug");
+		// The Debug object's SaveHair with the Save button ticked, as set in the editor.
+		new GameObject("Debug").AddComponent<SaveHair>().showSaveButton = true;
 
 		SalonToolsTable.Build();
 		SalonAccessories.Build();

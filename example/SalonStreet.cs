@@ -96,7 +96,7 @@ public static class SalonStreet {
 		fps.transform.position = new Vector3(0.01f, 0.99f, 0);
 		fps.AddComponent<FPSScript>().fpsLabel = fps.AddComponent<GUIText>();
 
-		new GameObject("FingerMarker").AddComponent<MoveToFinger>();
+		Mesh(null, "FingerMarker", Vector3.zero).AddComponent<MoveToFinger>();
 
 		GameObject hud = Placeholders.Child(cam.parent.gameObject, "DebugHud", cam.localPosition + cam.localRotation * Vector3.forward);
 		hud.transform.localRotation = cam.localRotation;

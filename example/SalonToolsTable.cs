@@ -2,10 +2,10 @@ using UnityEngine;
 
 // The salon's tools table: five pages (ToolGroups, groupIndex i at x = 4 - 2i) with their tools,
 // colour buckets and shower handle, the pagination and selected-tool markers. Table objects
-// stand at z = -0.6 near y 1.07, the bottom of the screen; the table planes behind them drag pages.
+// stand at z = 0.6 near y 1.07, the bottom of the screen; the table planes behind them drag pages.
 public static class SalonToolsTable {
 	const float toolY = 1.07f;
-	const float toolZ = -0.6f;
+	const float toolZ = 0.6f;
 
 	public static void Register() {
 		// Clips named by ToolComb and ToolCut.
@@ -22,7 +22,7 @@ public static class SalonToolsTable {
 		GameObject[] planes = new GameObject[5];
 		for (int i = 0; i < 5; i++) {
 			pages[i] = Placeholders.Child(null, "ToolGroup" + i, new Vector3(4 - 2 * i, 0, 0));
-			planes[i] = Placeholders.Child(pages[i], "TablePlane", new Vector3(0, 1.05f, -0.5f));
+			planes[i] = Placeholders.Child(pages[i], "TablePlane", new Vector3(0, 1.05f, 0.5f));
 			planes[i].tag = "ToolsTable";
 			Placeholders.Box(planes[i], new Vector3(2, 0.3f, 0.02f));
 		}
@@ -56,8 +56,8 @@ public static class SalonToolsTable {
 		// The pagination dots ride with the camera along the bottom edge, page 0 rightmost as its page is.
 		GameObject[] dots = new GameObject[5];
 		for (int i = 0; i < 5; i++)
-			dots[i] = Placeholders.Child(cameraHolder, "PaginationMarker" + i, new Vector3(0.06f * (2 - i), -0.6f, -2.9f));
-		GameObject dot = Placeholders.Child(cameraHolder, "PaginationMarker", new Vector3(0, -0.6f, -2.91f));
+			dots[i] = Placeholders.Child(cameraHolder, "PaginationMarker" + i, new Vector3(0.06f * (2 - i), -0.6f, -1.7f));
+		GameObject dot = Placeholders.Child(cameraHolder, "PaginationMarker", new Vector3(0, -0.6f, -1.69f));
 
 		GameObject table = new GameObject("ToolsTable");
 		foreach (GameObject page in pages) page.transform.parent = table.transform;

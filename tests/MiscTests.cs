@@ -85,7 +85,8 @@ public class MiscTests {
 		Assert.True(Mathf.Abs(minuteOff) < 0.1f || (t.Second < 2 && Mathf.Abs(minuteOff + 6) < 0.1f));
 		Color block = clock.colors[t.Hour / 3];
 		Color walls = clock.outdoorWalls.renderer.material.color;
-		Assert.True(Near(block, walls));
+		// (Unless a new 3-hour block began since the salon opened: then it is fading.)
+		Assert.True(Near(block, walls) || t.AddSeconds(-6).Hour / 3 != t.Hour / 3);
 		Assert.Equal(walls, clock.outsideSign.renderer.material.color);
 		Assert.Equal(walls, clock.outsideObjects.renderer.material.color);
 		Assert.Equal(walls, SharedGameState.Instance.outdoorColor);
@@ -116,20 +117,21 @@ public class MiscTests {
 
 	[Fact]
 	public void ToolboxTapAndLongPressTellHandlersAndSendTheFinger() {
-		Salon();
+		Commands c = Salon();
 		GameObject button = GameObject.Find("ColliderButton");
 		Probe probe = button.AddComponent<Probe>();
-		TBTap tap = button.GetComponent<TBTap>();
-		TBLongPress press = button.GetComponent<TBLongPress>();
 		TBComponent told = null;
-		tap.OnTap += s => told = s;
-		press.OnLongPress += s => told = s;
-		Assert.True(tap.RaiseTap(1, new Vector2(5, 6)));
-		Assert.Same(tap, told);
-		Assert.Equal("OnTap 1 (5.0, 6.0)", probe.got);
-		Assert.True(press.RaiseLongPress(2, new Vector2(7, 8)));
-		Assert.Same(press, told);
-		Assert.Equal("OnLongPress 2 (7.0, 8.0)", probe.got);
+		button.GetComponent<TBTap>().OnTap += s => told = s;
+		button.GetComponent<TBLongPress>().OnLongPress += s => told = s;
+		Vector2 at = OnScreen("ColliderButton");
+		c.Run("tap ColliderButton");
+		Assert.Same(button.GetComponent<TBTap>(), told);
+		Assert.Equal("OnTap 0 " + at, probe.got);
+		c.Run("down 0 ColliderButton");
+		c.Run("wait 1.2");
+		Assert.Same(button.GetComponent<TBLongPress>(), told);
+		Assert.Equal("OnLongPress 0 " + at, probe.got);
+		c.Run("up 0");
 	}
 
 	class Probe : MonoBehaviour {

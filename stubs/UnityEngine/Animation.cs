@@ -1,6 +1,5 @@
 // Plain stand-in for the Unity engine: Animation, AnimationState, AnimationClip. Clips carry only a length; states
 // advance in time each frame (nothing moves), Once clips stop and rewind at their end, queued clips follow.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,7 +7,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length;
-		public float frameRate = 30f;
 		public WrapMode wrapMode;
 		public AnimationClip() { }
 		// For the host: a clip of that name lasting length seconds.
@@ -23,34 +21,28 @@ namespace UnityEngine
 		public float time, speed = 1f, weight = 1f;
 		public int layer;
 		public WrapMode wrapMode;
-		public AnimationBlendMode blendMode;
 
 		public float length => clip != null ? clip.length : 0f;
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
-		public float normalizedSpeed { get { return length > 0f ? speed / length : 0f; } set { speed = value * length; } }
 		// A state plays while it is enabled.
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public void AddMixingTransform(Transform mix) { }
 		public void AddMixingTransform(Transform mix, bool recursive) { }
-		public void RemoveMixingTransform(Transform mix) { }
 
 		public static implicit operator bool(AnimationState s) => s != null;
 
 		internal void Stop() { m_Enabled = false; time = 0f; }
 	}
 
-	public class Animation : Behaviour, IEnumerable
+	public class Animation : Behaviour
 	{
 		List<AnimationState> m_States = new List<AnimationState>();
 		List<AnimationState> m_Queue = new List<AnimationState>();
 		public AnimationClip clip;
 		public bool playAutomatically = true;
-		public bool animatePhysics;
 		public WrapMode wrapMode;
 
 		public AnimationState this[string name] => m_States.Find(s => s.name == name);
-		public IEnumerator GetEnumerator() => m_States.ToArray().GetEnumerator();
-		public int GetClipCount() => m_States.Count;
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -60,14 +52,11 @@ namespace UnityEngine
 			s.wrapMode = clip.wrapMode;
 			if (this.clip == null) this.clip = clip;
 		}
-		public void RemoveClip(string clipName) => m_States.RemoveAll(s => s.name == clipName);
-		public void RemoveClip(AnimationClip clip) => m_States.RemoveAll(s => s.clip == clip);
 
 		public bool isPlaying => m_States.Exists(s => s.enabled);
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public bool Play() => clip != null && Play(clip.name);
-		public bool Play(PlayMode mode) => clip != null && Play(clip.name, mode);
 		public bool Play(string animation) => Play(animation, PlayMode.StopSameLayer);
 		// Others stop; a state already playing goes on from where it is, a stopped one from its time (0 after a stop).
 		public bool Play(string animation, PlayMode mode)
@@ -82,13 +71,6 @@ namespace UnityEngine
 		public void CrossFade(string animation) => Play(animation);
 		public void CrossFade(string animation, float fadeLength) => Play(animation);
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) => Play(animation, mode);
-		public void Blend(string animation) => Blend(animation, 1f, 0.3f);
-		public void Blend(string animation, float targetWeight) => Blend(animation, targetWeight, 0.3f);
-		public void Blend(string animation, float targetWeight, float fadeLength)
-		{
-			AnimationState s = Find(animation);
-			if (s != null) { s.weight = targetWeight; s.enabled = true; }
-		}
 
 		public AnimationState CrossFadeQueued(string animation) => PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
 		public AnimationState CrossFadeQueued(string animation, float fadeLength) => PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
@@ -108,9 +90,6 @@ namespace UnityEngine
 
 		public void Stop() { foreach (AnimationState s in m_States) s.Stop(); m_Queue.Clear(); }
 		public void Stop(string name) { this[name]?.Stop(); m_Queue.RemoveAll(s => s.name == name); }
-		public void Rewind() { foreach (AnimationState s in m_States) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
-		public void Sample() { }
 
 		AnimationState Find(string animation)
 		{

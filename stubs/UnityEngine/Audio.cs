@@ -5,9 +5,6 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length;
-		public int frequency = 44100, channels = 1;
-		public int samples => (int)(length * frequency);
-		public bool isReadyToPlay => true;
 		// For the host: a clip of that name lasting length seconds.
 		public AudioClip(string name, float length) { this.name = name; this.length = length; }
 	}
@@ -17,9 +14,8 @@ namespace UnityEngine
 		float m_Volume = 1f;
 		bool m_Playing, m_Paused;
 		public AudioClip clip;
-		public float pitch = 1f, time, dopplerLevel = 1f, panLevel = 1f, pan, spread, minDistance = 1f, maxDistance = 500f;
-		public bool loop, mute, playOnAwake = true, ignoreListenerVolume, bypassEffects;
-		public int priority = 128;
+		public float pitch = 1f, time, dopplerLevel = 1f;
+		public bool loop, playOnAwake = true;
 
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 		public bool isPlaying => m_Playing && !m_Paused;
@@ -32,7 +28,6 @@ namespace UnityEngine
 			m_Playing = true;
 			m_Paused = false;
 		}
-		public void Play(ulong delay) => Play();
 		public void Stop() { m_Playing = m_Paused = false; time = 0f; }
 		public void Pause() { if (m_Playing) m_Paused = true; }
 		public void PlayOneShot(AudioClip clip) { }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public int cullingMask = -1;
 		float m_Aspect = -1f;
 
-		public static Camera current { get; private set; }
 
 		// The first enabled camera tagged MainCamera on an active object.
 		public static Camera main
@@ -24,31 +23,18 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public static Camera[] allCameras
-		{
-			get
-			{
-				return Engine.cameras.FindAll(cam => !cam.m_Destroyed && cam.m_EnableSent).ToArray();
-			}
-		}
 
 		float TargetWidth => targetTexture != null ? targetTexture.width : Screen.width;
 		float TargetHeight => targetTexture != null ? targetTexture.height : Screen.height;
-		public Rect pixelRect => new Rect(rect.x * TargetWidth, rect.y * TargetHeight, rect.width * TargetWidth, rect.height * TargetHeight);
-		public float pixelWidth => pixelRect.width;
-		public float pixelHeight => pixelRect.height;
-		public float aspect { get { return m_Aspect > 0f ? m_Aspect : pixelWidth / pixelHeight; } set { m_Aspect = value; } }
-		public void ResetAspect() => m_Aspect = -1f;
+		Rect pixelRect => new Rect(rect.x * TargetWidth, rect.y * TargetHeight, rect.width * TargetWidth, rect.height * TargetHeight);
+		public float aspect { get { return m_Aspect > 0f ? m_Aspect : pixelRect.width / pixelRect.height; } set { m_Aspect = value; } }
 
 		// Fills the target texture with the background colour (nothing else is drawn) and sends OnPostRender.
 		public void Render()
 		{
-			Camera before = current;
-			current = this;
 			if (targetTexture != null && (clearFlags == CameraClearFlags.Skybox || clearFlags == CameraClearFlags.SolidColor))
 				targetTexture.Fill(backgroundColor);
 			Engine.SendToEnabled(gameObject, "OnPostRender");
-			current = before;
 		}
 
 		// Camera-space point (x right, y up, z forward) for a viewport point at distance z.
@@ -60,27 +46,27 @@ namespace UnityEngine
 			return new Vector3(x * h * aspect * v.z, y * h * v.z, v.z);
 		}
 
-		public Vector3 ViewportToWorldPoint(Vector3 position) => transform.position + transform.rotation * ViewportToLocal(position);
-		public Vector3 WorldToViewportPoint(Vector3 position)
+		Vector3 ViewportToWorldPoint(Vector3 position) => transform.position + transform.rotation * ViewportToLocal(position);
+		Vector3 WorldToViewportPoint(Vector3 position)
 		{
 			Vector3 l = Quaternion.Inverse(transform.rotation) * (position - transform.position);
 			if (orthographic) return new Vector3((l.x / (orthographicSize * aspect) + 1f) * 0.5f, (l.y / orthographicSize + 1f) * 0.5f, l.z);
 			float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Vector3((l.x / (l.z * h * aspect) + 1f) * 0.5f, (l.y / (l.z * h) + 1f) * 0.5f, l.z);
 		}
-		public Ray ViewportPointToRay(Vector3 position)
+		Ray ViewportPointToRay(Vector3 position)
 		{
 			Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
 			if (orthographic) return new Ray(near, transform.forward);
 			return new Ray(near, near - transform.position);
 		}
 
-		public Vector3 ScreenToViewportPoint(Vector3 position)
+		Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			Rect r = pixelRect;
 			return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
 		}
-		public Vector3 ViewportToScreenPoint(Vector3 position)
+		Vector3 ViewportToScreenPoint(Vector3 position)
 		{
 			Rect r = pixelRect;
 			return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
@@ -94,6 +80,5 @@ namespace UnityEngine
 	{
 		static float s_Volume = 1f;
 		public static float volume { get { return s_Volume; } set { s_Volume = Mathf.Clamp01(value); } }
-		public static bool pause;
 	}
 }

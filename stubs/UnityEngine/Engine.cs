@@ -22,7 +22,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>(System.StringComparer.OrdinalIgnoreCase);
 
 		internal static int frameCount, loadedLevel = -1, pendingLevel = -1;
-		internal static float levelLoadTime;
 		internal static AsyncOperation pendingOp;
 		internal static bool quitCalled;
 		internal static int screenWidth = 1024, screenHeight = 768;
@@ -34,7 +33,7 @@ namespace UnityEngine
 			objects.Clear(); components.Clear(); cameras.Clear(); colliders.Clear(); deferred.Clear(); pendingDestroys.Clear(); Routine.all.Clear();
 			scenes.Clear(); prefabRecipes.Clear(); assets.Clear(); loaded.Clear();
 			buildDepth = prefabDepth = 0;
-			frameCount = 0; loadedLevel = pendingLevel = -1; levelLoadTime = 0f; pendingOp = null; quitCalled = false;
+			frameCount = 0; loadedLevel = pendingLevel = -1; pendingOp = null; quitCalled = false;
 			screenWidth = 1024; screenHeight = 768;
 			Input.Clear(); GUI.Clear(); PlayerPrefs.DeleteAll(); RenderTexture.active = null;
 			AudioListener.volume = 1f; Application.targetFrameRate = -1;
@@ -251,8 +250,6 @@ namespace UnityEngine
 			return s_Methods[key] = list.ToArray();
 		}
 
-		internal static bool HasMethod(MonoBehaviour mb, string name) => Methods(mb.GetType(), name).Length > 0;
-
 		// Calls a message; a coroutine method starts as a coroutine. Exceptions are logged, as Unity does.
 		internal static bool Call(MonoBehaviour mb, string name) => Call(mb, name, null, false);
 		internal static bool Call(MonoBehaviour mb, string name, object value, bool hasValue)
@@ -377,7 +374,6 @@ namespace UnityEngine
 				if (!go.m_Destroyed && go.transform.m_Parent == null && !go.m_KeepOnLoad) DestroyGameObject(go);
 			Compact();
 			loadedLevel = index;
-			levelLoadTime = Time.time;
 			buildDepth++;
 			try { scenes[index].Value(); }
 			finally { buildDepth--; }

@@ -23,10 +23,6 @@ namespace UnityEngine
 			m_Components.Add(m_Transform);
 			if (!m_IsPrefab) Engine.objects.Add(this);
 		}
-		public GameObject(string name, params System.Type[] components) : this(name)
-		{
-			foreach (System.Type t in components) AddComponent(t);
-		}
 
 		public Transform transform => m_Transform;
 		public GameObject gameObject => this;
@@ -49,7 +45,6 @@ namespace UnityEngine
 			m_ActiveSelf = value;
 			Engine.ActiveChanged(this, was);
 		}
-		public bool CompareTag(string tag) => this.tag == tag;
 
 		public Component AddComponent(System.Type componentType) => Engine.AddComponent(this, componentType);
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -85,30 +80,27 @@ namespace UnityEngine
 		}
 		public T[] GetComponents<T>() where T : Component => System.Array.ConvertAll(GetComponents(typeof(T)), c => (T)c);
 
-		public Component GetComponentInChildren(System.Type type)
+		public T GetComponentInChildren<T>() where T : Component
 		{
-			Component[] all = GetComponentsInChildren(type, false);
-			return all.Length > 0 ? all[0] : null;
+			Component[] all = GetComponentsInChildren(typeof(T));
+			return all.Length > 0 ? (T)all[0] : null;
 		}
-		public T GetComponentInChildren<T>() where T : Component => (T)GetComponentInChildren(typeof(T));
-		public Component[] GetComponentsInChildren(System.Type type) => GetComponentsInChildren(type, false);
-		public Component[] GetComponentsInChildren(System.Type type, bool includeInactive)
+		public T[] GetComponentsInChildren<T>() where T : Component => System.Array.ConvertAll(GetComponentsInChildren(typeof(T)), c => (T)c);
+		// This object's and its active descendants' components, depth first.
+		public Component[] GetComponentsInChildren(System.Type type)
 		{
 			List<Component> list = new List<Component>();
-			Collect(this, type, includeInactive, list);
+			Collect(this, type, list);
 			return list.ToArray();
 		}
-		public T[] GetComponentsInChildren<T>() where T : Component => GetComponentsInChildren<T>(false);
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component =>
-			System.Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)c);
 
-		static void Collect(GameObject go, System.Type type, bool includeInactive, List<Component> list)
+		static void Collect(GameObject go, System.Type type, List<Component> list)
 		{
-			if (!includeInactive && !go.activeInHierarchy) return;
+			if (!go.activeInHierarchy) return;
 			foreach (Component c in go.m_Components)
 				if (!c.m_Destroyed && type.IsInstanceOfType(c)) list.Add(c);
 			foreach (Transform child in go.m_Transform.m_Children)
-				Collect(child.m_GameObject, type, includeInactive, list);
+				Collect(child.m_GameObject, type, list);
 		}
 
 		// Unity 4 shortcut properties.
@@ -119,29 +111,11 @@ namespace UnityEngine
 		public GUITexture guiTexture => GetComponent<GUITexture>();
 		public GUIText guiText => GetComponent<GUIText>();
 		public AudioSource audio => GetComponent<AudioSource>();
-		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Engine.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			if (!Broadcast(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		static bool Broadcast(GameObject go, string methodName, object value)
-		{
-			bool found = Engine.SendMessage(go, methodName, value);
-			foreach (Transform child in go.m_Transform.m_Children.ToArray())
-				found |= Broadcast(child.m_GameObject, methodName, value);
-			return found;
 		}
 
 		// Active objects only, in creation order; a name with '/' is a path from an object down.
@@ -164,8 +138,7 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject FindGameObjectWithTag(string tag)
+		public static GameObject FindWithTag(string tag)
 		{
 			GameObject[] all = FindGameObjectsWithTag(tag);
 			return all.Length > 0 ? all[0] : null;

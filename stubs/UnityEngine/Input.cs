@@ -9,8 +9,6 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position, deltaPosition;
-		public float deltaTime;
-		public int tapCount;
 		public TouchPhase phase;
 	}
 
@@ -21,7 +19,6 @@ namespace UnityEngine
 			public int id;
 			public Vector2 down, target, reported;
 			public bool began, upRequested;
-			public float lastChange;
 			public TouchPhase phase;
 		}
 
@@ -30,23 +27,16 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_PendingKeys = new HashSet<KeyCode>(), s_Keys = new HashSet<KeyCode>();
 		static Vector3 s_MousePosition;
 
-		public static bool multiTouchEnabled = true;
 		public static Touch[] touches => (Touch[])s_Touches.Clone();
 		public static int touchCount => s_Touches.Length;
 		public static Touch GetTouch(int index) => s_Touches[index];
 		public static Vector3 mousePosition => s_MousePosition;
-		public static Vector3 acceleration => new Vector3(0f, -1f, 0f);
 
 		static Finger Mouse() => s_Fingers.Find(f => f.id == 0 && f.began);
 		public static bool GetMouseButton(int button) { Finger f = button == 0 ? Mouse() : null; return f != null && f.phase != TouchPhase.Ended; }
-		public static bool GetMouseButtonDown(int button) { Finger f = button == 0 ? Mouse() : null; return f != null && f.phase == TouchPhase.Began; }
-		public static bool GetMouseButtonUp(int button) { Finger f = button == 0 ? Mouse() : null; return f != null && f.phase == TouchPhase.Ended; }
 
 		public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => s_Keys.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => false;
-		public static bool anyKey => s_Keys.Count > 0 || GetMouseButton(0);
-		public static bool anyKeyDown => s_Keys.Count > 0 || GetMouseButtonDown(0);
 
 		internal static void FingerDown(int finger, Vector2 pos)
 		{
@@ -86,10 +76,7 @@ namespace UnityEngine
 					f.phase = f.upRequested ? TouchPhase.Ended : f.target != f.reported ? TouchPhase.Moved : TouchPhase.Stationary;
 					f.reported = f.target;
 				}
-				Touch t = new Touch { fingerId = f.id, position = f.reported, deltaPosition = f.reported - before, tapCount = 1, phase = f.phase };
-				t.deltaTime = Time.time - f.lastChange;
-				if (f.phase != TouchPhase.Stationary) f.lastChange = Time.time;
-				list.Add(t);
+				list.Add(new Touch { fingerId = f.id, position = f.reported, deltaPosition = f.reported - before, phase = f.phase });
 				if (f.id == 0) s_MousePosition = f.reported;
 			}
 			s_Touches = list.ToArray();
@@ -106,11 +93,6 @@ namespace UnityEngine
 		public static float time => (float)(Engine.frameCount / 60.0);
 		public static float deltaTime => kDelta;
 		public static float smoothDeltaTime => kDelta;
-		public static float unscaledDeltaTime => kDelta;
-		public static float fixedDeltaTime = 0.02f;
-		public static float timeScale = 1f;
-		public static float realtimeSinceStartup => time;
-		public static float timeSinceLevelLoad => time - Engine.levelLoadTime;
 		public static int frameCount => Engine.frameCount;
 	}
 
@@ -118,6 +100,5 @@ namespace UnityEngine
 	{
 		public static int width => Engine.screenWidth;
 		public static int height => Engine.screenHeight;
-		public static float dpi = 160f;
 	}
 }

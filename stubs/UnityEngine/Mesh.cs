@@ -7,8 +7,7 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		Vector3[] m_Vertices = new Vector3[0], m_Normals = new Vector3[0];
-		Vector4[] m_Tangents = new Vector4[0];
-		Vector2[] m_Uv = new Vector2[0], m_Uv2 = new Vector2[0];
+		Vector2[] m_Uv = new Vector2[0];
 		Color[] m_Colors;
 		Color32[] m_Colors32;
 		int[] m_Triangles = new int[0];
@@ -20,9 +19,7 @@ namespace UnityEngine
 
 		public Vector3[] vertices { get { return Copy(m_Vertices); } set { m_Vertices = Copy(value); } }
 		public Vector3[] normals { get { return Copy(m_Normals); } set { m_Normals = Copy(value); } }
-		public Vector4[] tangents { get { return Copy(m_Tangents); } set { m_Tangents = Copy(value); } }
 		public Vector2[] uv { get { return Copy(m_Uv); } set { m_Uv = Copy(value); } }
-		public Vector2[] uv2 { get { return Copy(m_Uv2); } set { m_Uv2 = Copy(value); } }
 		public Color[] colors
 		{
 			get { return m_Colors != null ? Copy(m_Colors) : m_Colors32 != null ? System.Array.ConvertAll(m_Colors32, c => (Color)c) : new Color[0]; }
@@ -37,14 +34,10 @@ namespace UnityEngine
 		public BoneWeight[] boneWeights { get { return Copy(m_BoneWeights); } set { m_BoneWeights = Copy(value); } }
 		public Matrix4x4[] bindposes { get { return Copy(m_Bindposes); } set { m_Bindposes = Copy(value); } }
 		public int vertexCount => m_Vertices.Length;
-		public int subMeshCount => 1;
-
-		public int[] GetTriangles(int submesh) => triangles;
-		public void SetTriangles(int[] triangles, int submesh) => this.triangles = triangles;
 
 		public void Clear()
 		{
-			m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Tangents = new Vector4[0]; m_Uv = new Vector2[0]; m_Uv2 = new Vector2[0];
+			m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_Uv = new Vector2[0];
 			m_Colors = null; m_Colors32 = null; m_Triangles = new int[0]; m_BoneWeights = new BoneWeight[0];
 			bounds = new Bounds();
 		}
@@ -70,13 +63,12 @@ namespace UnityEngine
 			m_Normals = n;
 		}
 		public void Optimize() { }
-		public void MarkDynamic() { }
 
 		internal override Object CloneAsset()
 		{
 			Mesh m = (Mesh)Copy();
-			m.m_Vertices = Copy(m_Vertices); m.m_Normals = Copy(m_Normals); m.m_Tangents = Copy(m_Tangents);
-			m.m_Uv = Copy(m_Uv); m.m_Uv2 = Copy(m_Uv2); m.m_Triangles = Copy(m_Triangles);
+			m.m_Vertices = Copy(m_Vertices); m.m_Normals = Copy(m_Normals);
+			m.m_Uv = Copy(m_Uv); m.m_Triangles = Copy(m_Triangles);
 			m.m_BoneWeights = Copy(m_BoneWeights); m.m_Bindposes = Copy(m_Bindposes);
 			m.m_Colors = m_Colors == null ? null : Copy(m_Colors);
 			m.m_Colors32 = m_Colors32 == null ? null : Copy(m_Colors32);
@@ -108,7 +100,6 @@ namespace UnityEngine
 	public class Shader : Object
 	{
 		static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
-		public bool isSupported => true;
 		public static Shader Find(string name)
 		{
 			if (!s_Shaders.TryGetValue(name, out Shader s) || s == null) s_Shaders[name] = s = new Shader { name = name };
@@ -121,40 +112,25 @@ namespace UnityEngine
 	{
 		Dictionary<string, object> m_Props = new Dictionary<string, object>();
 		public Shader shader;
-		public int renderQueue = 2000;
 
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
 		{
 			name = source.name;
 			shader = source.shader;
-			renderQueue = source.renderQueue;
 			m_Props = new Dictionary<string, object>(source.m_Props);
 		}
-		public Material(string contents) { }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return Get("_MainTex_ST_Offset", Vector2.zero); } set { m_Props["_MainTex_ST_Offset"] = value; } }
-		public Vector2 mainTextureScale { get { return Get("_MainTex_ST_Scale", Vector2.one); } set { m_Props["_MainTex_ST_Scale"] = value; } }
-		public int passCount => 1;
 
 		T Get<T>(string name, T fallback) => m_Props.TryGetValue(name, out object v) && v is T t ? t : fallback;
-		public bool HasProperty(string propertyName) => m_Props.ContainsKey(propertyName);
 		public void SetColor(string propertyName, Color color) => m_Props[propertyName] = color;
 		public Color GetColor(string propertyName) => Get(propertyName, propertyName == "_Color" ? Color.white : Color.clear);
-		public void SetFloat(string propertyName, float value) => m_Props[propertyName] = value;
-		public float GetFloat(string propertyName) => Get(propertyName, 0f);
-		public void SetInt(string propertyName, int value) => m_Props[propertyName] = (float)value;
-		public int GetInt(string propertyName) => (int)GetFloat(propertyName);
-		public void SetVector(string propertyName, Vector4 vector) => m_Props[propertyName] = vector;
-		public Vector4 GetVector(string propertyName) => Get(propertyName, Vector4.zero);
 		public void SetMatrix(string propertyName, Matrix4x4 matrix) => m_Props[propertyName] = matrix;
-		public Matrix4x4 GetMatrix(string propertyName) => Get(propertyName, Matrix4x4.identity);
 		public void SetTexture(string propertyName, Texture texture) => m_Props[propertyName] = texture;
 		public Texture GetTexture(string propertyName) => Get<Texture>(propertyName, null);
 		public bool SetPass(int pass) => true;
-		public void CopyPropertiesFromMaterial(Material mat) => m_Props = new Dictionary<string, object>(mat.m_Props);
 
 		internal override Object CloneAsset() => new Material(this);
 	}

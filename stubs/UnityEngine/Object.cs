@@ -29,7 +29,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;
@@ -38,13 +37,6 @@ namespace UnityEngine
 		}
 
 		public static Object Instantiate(Object original) => Engine.Instantiate(original);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Instantiate(original);
-			Transform t = o is GameObject g ? g.transform : (o as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return o;
-		}
 
 		public static Object FindObjectOfType(System.Type type)
 		{
@@ -84,7 +76,6 @@ namespace UnityEngine
 		public Transform transform => m_GameObject.transform;
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-		public bool CompareTag(string tag) => m_GameObject.tag == tag;
 
 		public Animation animation => m_GameObject.animation;
 		public Collider collider => m_GameObject.collider;
@@ -93,27 +84,12 @@ namespace UnityEngine
 		public GUITexture guiTexture => m_GameObject.guiTexture;
 		public GUIText guiText => m_GameObject.guiText;
 		public AudioSource audio => m_GameObject.audio;
-		public ParticleSystem particleSystem => m_GameObject.particleSystem;
 
 		public Component GetComponent(System.Type type) => m_GameObject.GetComponent(type);
 		public T GetComponent<T>() where T : Component => m_GameObject.GetComponent<T>();
 		public Component GetComponent(string type) => m_GameObject.GetComponent(type);
-		public Component GetComponentInChildren(System.Type type) => m_GameObject.GetComponentInChildren(type);
 		public T GetComponentInChildren<T>() where T : Component => m_GameObject.GetComponentInChildren<T>();
-		public Component[] GetComponentsInChildren(System.Type type) => m_GameObject.GetComponentsInChildren(type, false);
-		public Component[] GetComponentsInChildren(System.Type type, bool includeInactive) => m_GameObject.GetComponentsInChildren(type, includeInactive);
-		public T[] GetComponentsInChildren<T>() where T : Component => m_GameObject.GetComponentsInChildren<T>(false);
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-		public Component[] GetComponents(System.Type type) => m_GameObject.GetComponents(type);
-		public T[] GetComponents<T>() where T : Component => m_GameObject.GetComponents<T>();
-
-		public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-		public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
-		public void BroadcastMessage(string methodName) => m_GameObject.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object value) => m_GameObject.BroadcastMessage(methodName, value);
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.BroadcastMessage(methodName, value, options);
+		public Component[] GetComponentsInChildren(System.Type type) => m_GameObject.GetComponentsInChildren(type);
 
 		// Engine hooks; MonoBehaviour turns them into messages, engine components act on them.
 		internal virtual bool IsEnabled => true;

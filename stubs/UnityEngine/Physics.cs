@@ -1,6 +1,4 @@
 // Plain stand-in for the Unity engine: Physics.Raycast and the colliders it hits (box, sphere, mesh as its bounds box).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public struct RaycastHit
@@ -15,47 +13,27 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
-		public static bool Raycast(Ray ray) => Raycast(ray, out RaycastHit h, Mathf.Infinity, DefaultRaycastLayers);
-		public static bool Raycast(Ray ray, float distance) => Raycast(ray, out RaycastHit h, distance, DefaultRaycastLayers);
-		public static bool Raycast(Ray ray, float distance, int layerMask) => Raycast(ray, out RaycastHit h, distance, layerMask);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) => Raycast(ray, out hitInfo, distance, DefaultRaycastLayers);
-		public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(new Ray(origin, direction), out RaycastHit h, Mathf.Infinity, DefaultRaycastLayers);
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) => Raycast(new Ray(origin, direction), out RaycastHit h, distance, DefaultRaycastLayers);
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) => Raycast(new Ray(origin, direction), out RaycastHit h, distance, layerMask);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(new Ray(origin, direction), out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) => Raycast(new Ray(origin, direction), out hitInfo, distance, DefaultRaycastLayers);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) => Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
 
 		// The nearest hit over every enabled collider of an active object on a layer in the mask.
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
 			bool any = false;
-			foreach (RaycastHit h in RaycastAll(ray, distance, layerMask))
-				if (!any || h.distance < hitInfo.distance) { hitInfo = h; any = true; }
-			return any;
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray) => RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers);
-		public static RaycastHit[] RaycastAll(Ray ray, float distance) => RaycastAll(ray, distance, DefaultRaycastLayers);
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
-		{
-			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Collider col in Engine.colliders)
-				if (((1 << col.gameObject.layer) & layerMask) != 0 && col.Raycast(ray, out RaycastHit h, distance))
-					hits.Add(h);
-			return hits.ToArray();
+				if (((1 << col.gameObject.layer) & layerMask) != 0 && col.Raycast(ray, out RaycastHit h, distance) && (!any || h.distance < hitInfo.distance))
+				{
+					hitInfo = h;
+					any = true;
+				}
+			return any;
 		}
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 
 		// Like PhysX: no hit when the ray starts inside the shape.
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
@@ -122,43 +100,5 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
 		internal override void Box(out Vector3 c, out Vector3 s) { c = center; s = size; }
-	}
-
-	// Acts as the box of its mesh's bounds.
-	public class MeshCollider : Collider
-	{
-		public Mesh sharedMesh;
-		public bool convex, smoothSphereCollisions;
-		internal override void Box(out Vector3 c, out Vector3 s)
-		{
-			Mesh m = sharedMesh ?? GetComponent<MeshFilter>()?.sharedMesh;
-			c = m != null ? m.bounds.center : Vector3.zero;
-			s = m != null ? m.bounds.size : Vector3.zero;
-		}
-	}
-
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-
-		float WorldRadius()
-		{
-			Vector3 s = transform.lossyScale;
-			return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-		}
-		public override Bounds bounds { get { float r = WorldRadius(); return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r) * 2f); } }
-		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
-		{
-			distance = 0f; normal = Vector3.zero;
-			Vector3 c = transform.TransformPoint(center), oc = ray.origin - c;
-			float r = WorldRadius(), b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r;
-			if (q <= 0f) return false;
-			float disc = b * b - q;
-			if (disc < 0f || b > 0f) return false;
-			distance = -b - Mathf.Sqrt(disc);
-			normal = (ray.GetPoint(distance) - c).normalized;
-			return true;
-		}
 	}
 }

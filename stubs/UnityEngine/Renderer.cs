@@ -9,8 +9,6 @@ namespace UnityEngine
 		Material[] m_Materials = new Material[0];
 		List<Material> m_Own = new List<Material>();
 		public bool enabled = true, castShadows = true, receiveShadows = true;
-		public int lightmapIndex = -1, sortingOrder;
-		public bool isVisible => enabled && m_GameObject.activeInHierarchy;
 
 		public Material sharedMaterial
 		{
@@ -83,44 +81,27 @@ namespace UnityEngine
 		public Transform[] bones = new Transform[0];
 		public SkinQuality quality;
 		public bool updateWhenOffscreen;
-		public Bounds localBounds;
 	}
 
 	public class LineRenderer : Renderer
 	{
 		Vector3[] m_Positions = new Vector3[0];
-		public bool useWorldSpace = true;
-		internal float m_StartWidth = 1f, m_EndWidth = 1f;
-		internal Color m_StartColor = Color.white, m_EndColor = Color.white;
 
 		public void SetVertexCount(int count) => System.Array.Resize(ref m_Positions, count);
 		public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-		public void SetWidth(float start, float end) { m_StartWidth = start; m_EndWidth = end; }
-		public void SetColors(Color start, Color end) { m_StartColor = start; m_EndColor = end; }
 		internal override void CopyInternals() { base.CopyInternals(); m_Positions = (Vector3[])m_Positions.Clone(); }
 	}
 
 	// Keeps its settings and whether it plays; emits nothing.
 	public class ParticleSystem : Component
 	{
-		bool m_Playing, m_Paused;
-		public float emissionRate = 10f, startLifetime = 5f, startSpeed = 5f, startSize = 1f, startRotation, gravityModifier, duration = 5f, time, playbackSpeed = 1f;
+		public float emissionRate = 10f;
 		public Color startColor = Color.white;
-		public bool enableEmission = true, loop = true, playOnAwake = true;
-		public int maxParticles = 1000;
-		public int particleCount => 0;
-		public bool isPlaying => m_Playing && !m_Paused;
-		public bool isPaused => m_Paused;
-		public bool isStopped => !m_Playing;
+		public bool playOnAwake = true;
+		public bool isPlaying { get; private set; }
 
-		public void Play() { m_Playing = true; m_Paused = false; }
-		public void Play(bool withChildren) => Play();
-		public void Stop() { m_Playing = m_Paused = false; }
-		public void Stop(bool withChildren) => Stop();
-		public void Pause() { if (m_Playing) m_Paused = true; }
-		public void Pause(bool withChildren) => Pause();
-		public void Clear() { }
-		public void Clear(bool withChildren) { }
+		public void Play() => isPlaying = true;
+		public void Stop() => isPlaying = false;
 		public void Emit(int count) { }
 
 		internal override void DoEnable() { if (playOnAwake) Play(); }

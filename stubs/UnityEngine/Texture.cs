@@ -6,10 +6,6 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode;
-		public int anisoLevel = 1;
-		public float mipMapBias;
 
 		internal Color32[] m_Pixels = new Color32[0];
 		internal void Allocate(int w, int h) { width = w; height = h; m_Pixels = new Color32[w * h]; }
@@ -40,14 +36,9 @@ namespace UnityEngine
 		int Index(int x, int y) => Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1);
 		public Color GetPixel(int x, int y) => m_Pixels.Length == 0 ? Color.clear : (Color)m_Pixels[Index(x, y)];
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
-		public Color[] GetPixels() => System.Array.ConvertAll(m_Pixels, c => (Color)c);
 		public void SetPixels(Color[] colors) { for (int i = 0; i < m_Pixels.Length && i < colors.Length; i++) m_Pixels[i] = colors[i]; }
-		public Color32[] GetPixels32() => (Color32[])m_Pixels.Clone();
-		public void SetPixels32(Color32[] colors) { for (int i = 0; i < m_Pixels.Length && i < colors.Length; i++) m_Pixels[i] = colors[i]; }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public bool Resize(int width, int height) { Allocate(width, height); return true; }
 
 		// Copies from the active render texture (or the blank screen) into this texture at destX, destY.
 		public void ReadPixels(Rect source, int destX, int destY) => ReadPixels(source, destX, destY, true);
@@ -145,7 +136,6 @@ namespace UnityEngine
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
 		public bool Create() { if (m_Pixels.Length != width * height) Allocate(width, height); return true; }
 		public void Release() { }
-		public bool IsCreated() => true;
 	}
 
 	public class TextAsset : Object
