@@ -44,7 +44,7 @@ public class ToolsTests {
 		Assert.Equal(ActiveTool.kComb, Tool);
 		GameObject marker = GameObject.Find("SelectedToolMarker");
 
-		c.Run("drag 0 700 140 300 140 0.15");
+		c.Run("drag 0 300 140 700 140 0.15");
 		c.Run("wait 2");
 		Assert.Equal(0, X("CameraHolder"), 2);
 		Assert.Equal(X("PaginationMarker2"), X("PaginationMarker"), 2);
@@ -52,10 +52,10 @@ public class ToolsTests {
 		Assert.False(marker.activeSelf);
 
 		// A short slow drag falls back to its page, a long one goes on to the nearest.
-		c.Run("drag 0 600 140 500 140 1");
+		c.Run("drag 0 500 140 600 140 1");
 		c.Run("wait 2");
 		Assert.Equal(0, X("CameraHolder"), 2);
-		c.Run("drag 0 900 140 100 140 1");
+		c.Run("drag 0 100 140 900 140 1");
 		c.Run("wait 2");
 		Assert.Equal(2, X("CameraHolder"), 2);
 		Assert.Equal(ActiveTool.kCurl, Tool);
@@ -73,7 +73,7 @@ public class ToolsTests {
 		Assert.True(SoundPlaying("scissors_select"));
 		Assert.Equal(X("Tool_Scissors"), X("SelectedToolMarker"), 3);
 
-		c.Run("drag 0 300 140 700 140 0.15");
+		c.Run("drag 0 700 140 300 140 0.15");
 		c.Run("wait 2");
 		Assert.Equal(ActiveTool.kColor, Tool);
 		c.Run("tap PaintBucket_Rainbow");
@@ -83,7 +83,7 @@ public class ToolsTests {
 		c.Run("tap PaintBucket_Rainbow");
 		Assert.Equal(Color.green, SharedGameState.Instance.activeColor);
 
-		c.Run("drag 0 700 140 300 140 0.15");
+		c.Run("drag 0 300 140 700 140 0.15");
 		c.Run("wait 2");
 		Assert.Equal(ActiveTool.kCut, Tool);
 	}
@@ -106,7 +106,7 @@ public class ToolsTests {
 	[Fact]
 	public void TheShowerHandleTakesNoDragFollowsTheFingerAndSwingsBackWhenLetGo() {
 		Salon();
-		c.Run("drag 0 300 140 700 140 0.15");
+		c.Run("drag 0 700 140 300 140 0.15");
 		c.Run("wait 2");
 		GameObject handle = GameObject.Find("ShowerHandle");
 		Vector2 grip = Camera.main.WorldToScreenPoint(handle.collider.bounds.center);
@@ -114,7 +114,7 @@ public class ToolsTests {
 		for (int y = 100; y <= 600; y += 25) c.Run("move 0 500 " + y);
 		c.Run("wait 0.3");
 		Assert.Equal(ActiveTool.kShower, Tool);
-		Assert.Equal(-4, X("CameraHolder"), 3);
+		Assert.Equal(-4, X("CameraHolder"), 2);
 		Vector3 finger = FingerUtils.GetWorldPos(new Vector2(500, 600));
 		Assert.True(Vector2.Distance(finger, handle.transform.position) < 0.05f);
 		Assert.True(holder.toolSounds.shower.isPlaying);

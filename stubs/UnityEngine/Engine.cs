@@ -402,9 +402,7 @@ namespace UnityEngine
 				else if (c is AudioSource s) s.Advance(Time.deltaTime);
 			}
 			CallAll("LateUpdate");
-			List<Camera> cams = cameras.FindAll(cam => !cam.m_Destroyed && cam.m_EnableSent);
-			cams.Sort((x, y) => x.depth.CompareTo(y.depth));
-			foreach (Camera cam in cams)
+			foreach (Camera cam in System.Linq.Enumerable.OrderBy(cameras.FindAll(cam => cam.m_EnableSent), cam => cam.depth))
 				if (!cam.m_Destroyed && cam.m_EnableSent) cam.Render();
 			CallAll("OnGUI");
 			Routine.ResumeAll(true);
