@@ -53,7 +53,8 @@ public static class SalonToolsTable {
 		GameObject marker = Placeholders.Child(null, "SelectedToolMarker", new Vector3(0, 0.99f, toolZ));
 		marker.AddComponent<MeshRenderer>().material = Placeholders.Material();
 
-		// The pagination dots ride with the camera along the bottom edge, page 0 rightmost as its page is.
+		// The pagination dots ride with the camera along the bottom edge, in the pages' order
+		// (page 0 on the left of the screen, as its page is: screen right is world -x).
 		GameObject[] dots = new GameObject[5];
 		for (int i = 0; i < 5; i++)
 			dots[i] = Placeholders.Child(cameraHolder, "PaginationMarker" + i, new Vector3(0.06f * (2 - i), -0.6f, -1.7f));
@@ -148,7 +149,7 @@ public static class SalonToolsTable {
 
 		GameObject cameraHolder = GameObject.Find("CameraHolder");
 		foreach (string side in new[] { "Left", "Right" }) {
-			GameObject c = Placeholders.Child(cameraHolder, "ShowerParticleCollider_" + side, new Vector3(side == "Left" ? -0.45f : 0.45f, 0, -2.3f));
+			GameObject c = Placeholders.Child(cameraHolder, "ShowerParticleCollider_" + side, new Vector3(side == "Left" ? 0.45f : -0.45f, 0, -2.3f));
 			c.layer = 2;
 			Placeholders.Box(c, new Vector3(0.3f, 0.6f, 0.05f));
 		}

@@ -172,4 +172,21 @@ public class ToolsTests {
 		Assert.False(h.isShaved);
 		Assert.True(h.length > 0.1f);
 	}
+
+	[Fact]
+	public void TheSprayPaintsThePartsNearTheFingerAndTheFoamOnThem() {
+		Salon();
+		Hair h = holder.hairs[0];
+		holder.toolImplementations[(int)ActiveTool.kToolShampoo].Action(Point(h, 3), Point(h, 3), 1 / 60f);
+		c.Run("wait 0.1");
+		Color32 root = h.baseColor;
+		SharedGameState.Instance.activeTipColor = Color.blue;
+		SharedGameState.Instance.activeColor = Color.blue;
+		ToolImplementation spray = holder.toolImplementations[(int)ActiveTool.kToolMakeup];
+		for (int i = 0; i < 30; i++) spray.Action(Point(h, 3), Point(h, 3), 1 / 60f);
+		Assert.True(h.tipColor.b > 200 && h.tipColor.r < 60);
+		Assert.Equal(root, h.baseColor);
+		Color foam = h.shampooParticles[0].shampooParticleSystem.GetComponent<MeshFilter>().mesh.colors[0];
+		Assert.True(foam.r < 0.95f && foam.b > 0.99f);
+	}
 }

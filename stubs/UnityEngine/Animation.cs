@@ -44,6 +44,7 @@ namespace UnityEngine
 
 		public AnimationState this[string name] => m_States.Find(s => s.name == name);
 
+		// The first clip added becomes the default clip, like the first clip in the editor's list.
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			AnimationState s = this[newName];

@@ -218,17 +218,11 @@ namespace UnityEngine
 		{
 			GameObject copy;
 			buildDepth++;
-			try { copy = src.m_Recipe != null ? src.m_Recipe() : Cloner.Clone(src); }
+			try { copy = src.m_Recipe(); }
 			finally { buildDepth--; }
 			copy.name = src.name + "(Clone)";
 			if (buildDepth == 0) FlushDeferred();
 			return copy;
-		}
-
-		internal static Component AttachClone(GameObject go, Component c)
-		{
-			Attach(go, c);
-			return c;
 		}
 
 		// ---- messages ----

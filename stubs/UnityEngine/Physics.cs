@@ -1,4 +1,4 @@
-// Plain stand-in for the Unity engine: Physics.Raycast and the colliders it hits (box, sphere, mesh as its bounds box).
+// Plain stand-in for the Unity engine: Physics.Raycast and the box colliders it hits.
 namespace UnityEngine
 {
 	public struct RaycastHit
@@ -48,7 +48,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		public virtual Bounds bounds
+		public Bounds bounds
 		{
 			get
 			{
@@ -64,7 +64,7 @@ namespace UnityEngine
 		internal virtual void Box(out Vector3 center, out Vector3 size) { center = Vector3.zero; size = Vector3.zero; }
 
 		// Slab test in the box's local space; the ray parameter is the same there, so it is the world distance.
-		internal virtual bool Intersect(Ray ray, out float distance, out Vector3 normal)
+		bool Intersect(Ray ray, out float distance, out Vector3 normal)
 		{
 			distance = 0f; normal = Vector3.zero;
 			Box(out Vector3 center, out Vector3 size);
