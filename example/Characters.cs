@@ -56,11 +56,13 @@ public static class Characters {
 			Placeholders.Child(face, side + "_over_eye", new Vector3(x, 0.08f, -0.015f));
 			Placeholders.Child(face, side + "_under_eye", new Vector3(x, 0.02f, -0.015f));
 		}
+		// Every clip keys the head and the face parts, so they hold their pose while it plays.
+		string[] keyed = { "head", "head/face", "head/face/l_eyeball", "head/face/r_eyeball", "head/face/l_eyebrow", "head/face/r_eyebrow" };
+		foreach (string clip in clips) root.animation[clip].clip.paths = keyed;
 		// The model's low hair, hidden once the strands are merged.
 		Placeholders.Child(head, "HeadHairGroup", new Vector3(0, 0.1f, 0));
 
-		// The strands sit beside the head, not under it: the stand-in's clips do not reset what
-		// FollowAnimation and RotationAnimation add to the head each frame.
+		// The strands sit beside the head, not under it, so the head's follow offsets leave them be.
 		GameObject hair = Placeholders.Child(root, "Strands", headCentre);
 		Material material = Placeholders.Material();
 		string prefix = model.ToLowerInvariant() + "_";

@@ -1,5 +1,7 @@
-// Plain stand-in for the Unity engine: Animation, AnimationState, AnimationClip. Clips carry only a length; states
-// advance in time each frame (nothing moves), Once clips stop and rewind at their end, queued clips follow.
+// Plain stand-in for the Unity engine: Animation, AnimationState, AnimationClip. Clips carry only a length and the
+// transforms they key; states advance in time each frame, Once clips stop and rewind at their end, queued clips follow.
+// A clip that has played holds the transforms it keys at the pose they had when first keyed, each frame before
+// LateUpdate, as Unity's sampling writes them (the blank clips have one pose, so the last sample's pose stays).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,6 +13,8 @@ namespace UnityEngine
 		public AnimationClip() { }
 		// For the host: a clip of that name lasting length seconds.
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
+		// For the host: the transforms (paths under the animated object) the clip keys.
+		public string[] paths;
 	}
 
 	public class AnimationState
@@ -38,6 +42,8 @@ namespace UnityEngine
 	{
 		List<AnimationState> m_States = new List<AnimationState>();
 		List<AnimationState> m_Queue = new List<AnimationState>();
+		Dictionary<Transform, Vector3> m_HeldPosition = new Dictionary<Transform, Vector3>();
+		Dictionary<Transform, Quaternion> m_HeldRotation = new Dictionary<Transform, Quaternion>();
 		public AnimationClip clip;
 		public bool playAutomatically = true;
 		public WrapMode wrapMode;
@@ -108,17 +114,6 @@ namespace UnityEngine
 
 		internal override void DoEnable() { if (playAutomatically && clip != null && this[clip.name] != null) Play(clip.name); }
 
-		internal override void CopyInternals()
-		{
-			List<AnimationState> states = m_States;
-			m_States = new List<AnimationState>();
-			m_Queue = new List<AnimationState>();
-			foreach (AnimationState s in states)
-			{
-				m_States.Add(new AnimationState { name = s.name, clip = s.clip, speed = s.speed, weight = s.weight, layer = s.layer, wrapMode = s.wrapMode });
-			}
-		}
-
 		// One frame: playing states move by dt * speed; at the end Once stops (time back to 0),
 		// ClampForever holds, Loop and PingPong go on (times within 1e-4 s of the end count as the end, so a clip
 		// lasts a whole number of frames); then the next queued clip starts if nothing plays.
@@ -138,6 +133,18 @@ namespace UnityEngine
 				AnimationState next = m_Queue[0];
 				m_Queue.RemoveAt(0);
 				StartFromBeginning(next, PlayMode.StopSameLayer);
+			}
+			foreach (AnimationState s in m_States)
+				if (s.enabled && s.clip != null && s.clip.paths != null)
+					foreach (string path in s.clip.paths)
+					{
+						Transform t = transform.Find(path);
+						if (t != null && !m_HeldPosition.ContainsKey(t)) { m_HeldPosition[t] = t.localPosition; m_HeldRotation[t] = t.localRotation; }
+					}
+			foreach (KeyValuePair<Transform, Vector3> held in m_HeldPosition)
+			{
+				held.Key.localPosition = held.Value;
+				held.Key.localRotation = m_HeldRotation[held.Key];
 			}
 		}
 	}

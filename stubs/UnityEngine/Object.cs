@@ -97,8 +97,6 @@ namespace UnityEngine
 		internal virtual void DoEnable() { }
 		internal virtual void DoDisable() { }
 		internal virtual void DoDestroy() { }
-		// After a component was copied member by member for Instantiate: make private copies of what must not be shared.
-		internal virtual void CopyInternals() { }
 	}
 
 	public class Behaviour : Component

@@ -65,12 +65,6 @@ namespace UnityEngine
 				return b;
 			}
 		}
-
-		internal override void CopyInternals()
-		{
-			m_Materials = (Material[])m_Materials.Clone();
-			m_Own = new List<Material>();
-		}
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -89,7 +83,6 @@ namespace UnityEngine
 
 		public void SetVertexCount(int count) => System.Array.Resize(ref m_Positions, count);
 		public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-		internal override void CopyInternals() { base.CopyInternals(); m_Positions = (Vector3[])m_Positions.Clone(); }
 	}
 
 	// Keeps its settings and whether it plays; emits nothing.
