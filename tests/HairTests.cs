@@ -71,6 +71,21 @@ public class HairTests {
 	}
 
 	[Fact]
+	public void TheEyesFollowAHeldFingerAndComeBackWhenItLifts() {
+		OpenSalon(null);
+		Wait(3);
+		Transform eye = GameObject.Find("l_eyeball").transform;
+		Vector3 rest = eye.position;
+		Host.FingerDown(0, Camera.main.WorldToScreenPoint(rest + new Vector3(0.5f, 0, 0)));
+		Wait(2);
+		float moved = eye.position.x - rest.x;
+		Assert.True(moved > 0.005f && moved < 0.1f, "moved " + moved);
+		Host.FingerUp(0);
+		Wait(2);
+		Assert.True(Vector3.Distance(rest, eye.position) < 0.005f, rest + " != " + eye.position);
+	}
+
+	[Fact]
 	public void SavedHaircutLoadsBackEveryStrand() {
 		CharacterHolder holder = OpenSalon("Mac");
 		Hair curled = holder.hairs[3];
