@@ -117,6 +117,7 @@ public class Accessories : MonoBehaviour {
 		
 		// set it's parent group
 		accessory.GetComponent<Accessory>().parentGroup = this;
+		accessory.GetComponent<Accessory>().isGlasses = holder.isGlasses;
 
 		accessory.GetComponent<Accessory>().accessoryGroup = agroup;
 	}

@@ -161,7 +161,7 @@ public class AccessoriesTests {
 		Open(0);
 		GameObject hat = Place(0, At("HatsCollider"));
 		GameObject glasses = Place(1, At("FaceCollider"));
-		Assert.Equal(GameObject.Find("FaceCollider").transform, glasses.transform.parent);
+		Assert.Equal(GameObject.Find("face").transform, glasses.transform.parent);
 		Assert.True(glasses.GetComponent<Accessory>().zOffset > hat.GetComponent<Accessory>().zOffset);
 		Down(hat.transform.position + new Vector3(0, 0.15f, 0));
 		MoveTo(hat, At("NeckCollider"));
