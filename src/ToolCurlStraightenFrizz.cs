@@ -40,22 +40,7 @@ public class ToolCurlStraightenFrizz : ToolImplementation {
 		
 		mousePosition = hair.transform.InverseTransformPoint(mousePosition);
 		
-		// As in the straightener, a held strand is kept within 0.4 instead of 0.2.
-		float minD = .2f;
-		if (hair.wasGrabbedLastFrame)
-			minD = .4f;
-		
-		int indexOfClosest = -1;
-		for (int i = 0; i < 4; i ++) {
-			if (Vector3.Distance(hair.p[i], mousePosition) < minD) {
-				indexOfClosest = i;
-				break;
-			}
-		}
-		
-		if (indexOfClosest < 0) return false;
-		
-		hair.wasGrabbedLastFrame = true;
+		if (!grabHair(hair, mousePosition)) return false;
 		
 		if (curlSpeed <= 0 && frizzSpeed <= 0) return true;
 		

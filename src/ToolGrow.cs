@@ -24,21 +24,7 @@ public class ToolGrow : ToolImplementation {
 	void Grow (Vector3 mousePosition, Hair hair, float dt) {
 		mousePosition = hair.transform.InverseTransformPoint(mousePosition);
 		
-		float minD = .2f;
-		if (hair.wasGrabbedLastFrame)
-			minD = .4f;
-		
-		int indexOfClosest = -1;
-		for (int i = 0; i < 4; i ++) {
-			if (Vector3.Distance(hair.p[i], mousePosition) < minD) {
-				indexOfClosest = i;
-				break;
-			}
-		}
-		
-		if (indexOfClosest < 0) return;
-		
-		hair.wasGrabbedLastFrame = true;
+		if (!grabHair(hair, mousePosition)) return;
 		
 		if (hair.isShaved) {
 			hair.shaveFactor += 2*dt;
