@@ -121,10 +121,14 @@ public static class SalonToolsTable {
 		return go;
 	}
 
-	// The shower: a handle hanging on a spring from above the table, its hose and five water jets;
+	// The shower: a handle hanging on a spring just above the table, its hose and five water jets;
 	// the two particle colliders beside the customer's head, out of the touches' way (layer 2).
+	// It hangs at z 0.2, where ToolShower leaves it, and high enough that the ray to it passes over
+	// the table plane (z 0.5, up to y 1.2), so it can be taken again after each use.
 	static GameObject ShowerHandle(GameObject page, float x) {
-		GameObject go = Placeholders.Child(page, "ShowerHandle", new Vector3(x, toolY, toolZ));
+		const float showerY = 1.27f;
+		const float showerZ = 0.2f;
+		GameObject go = Placeholders.Child(page, "ShowerHandle", new Vector3(x, showerY, showerZ));
 		Placeholders.Box(go, new Vector3(0.2f, 0.2f, 0.05f));
 		GameObject head = Placeholders.Child(go, "showerHandle", Vector3.zero);
 		// Taking the handle is using it: the touch goes on to the customer, the handle following the finger.
@@ -135,7 +139,7 @@ public static class SalonToolsTable {
 		handle.showerHandle = head;
 		handle.lineRendererHolder = hose;
 		// Hangs where it stands: the anchor is the spring's stretched length (R + g * mass / k = 2.52) above it.
-		handle.springFixedPosition = new Vector3(0, toolY + Mathf.Sqrt(2.52f * 2.52f - toolZ * toolZ), 0);
+		handle.springFixedPosition = new Vector3(0, showerY + Mathf.Sqrt(2.52f * 2.52f - showerZ * showerZ), 0);
 		ParticleSystem[] jets = new ParticleSystem[5];
 		for (int i = 0; i < 5; i++) {
 			jets[i] = Placeholders.Child(head, "Water" + (i + 1), new Vector3(0.02f * (i - 2), -0.05f, 0)).AddComponent<ParticleSystem>();

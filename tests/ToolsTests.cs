@@ -124,6 +124,15 @@ public class ToolsTests {
 		c.Run("wait 1");
 		Assert.False(holder.toolSounds.shower.isPlaying);
 		Assert.True(handle.transform.position.y < finger.y - 0.3f);
+
+		// At rest again, it can be taken a second time.
+		c.Run("wait 4");
+		float wet = holder.hairs.Sum(h => h.wetFactor);
+		c.Run("down 0 ShowerHandle");
+		for (int y = 100; y <= 600; y += 25) c.Run("move 0 500 " + y);
+		Assert.True(holder.toolSounds.shower.isPlaying);
+		Assert.True(holder.hairs.Sum(h => h.wetFactor) > wet);
+		c.Run("up 0");
 	}
 
 	[Fact]
