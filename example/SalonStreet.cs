@@ -63,8 +63,10 @@ public static class SalonStreet {
 		OutdoorObjects passersBy = Placeholders.Child(street, "OutdoorObjects", Vector3.zero).AddComponent<OutdoorObjects>();
 		passersBy.maxNumberOfObjects = 4;
 		// spawnPosition2 lies left of spawnPosition1 (OutdoorObject marks a start left of its target as goingLeft).
+		// 16.02 apart: no passer-by's step a frame (speed / 60) fits a whole number of times, so none
+		// lands exactly on its target, where it would stand for good.
 		passersBy.spawnPosition1 = new Vector3(6, 0.4f, 0);
-		passersBy.spawnPosition2 = new Vector3(-10, 0.4f, 0);
+		passersBy.spawnPosition2 = new Vector3(-10.02f, 0.4f, 0);
 		foreach (object[] p in cars) passersBy.cars.Add((string)p[0]);
 		foreach (object[] p in pedestrians) passersBy.pedestrians.Add((string)p[0]);
 

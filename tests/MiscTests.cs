@@ -33,9 +33,10 @@ public class MiscTests {
 		Transform street = GameObject.Find("OutdoorObjects").transform;
 		Dictionary<OutdoorObject, Vector3> last = new Dictionary<OutdoorObject, Vector3>();
 		Dictionary<OutdoorObject, int> age = new Dictionary<OutdoorObject, int>();
-		int removed = 0, faded = 0, most = 0;
+		int faded = 0, most = 0;
+		HashSet<string> removed = new HashSet<string>(), cameAgain = new HashSet<string>();
 		foreach (Transform t in street) { last[t.GetComponent<OutdoorObject>()] = t.position; age[t.GetComponent<OutdoorObject>()] = 0; }
-		for (int frame = 0; frame < 40 * 60; frame++) {
+		for (int frame = 0; frame < 60 * 60; frame++) {
 			Host.Step();
 			int added = 0;
 			List<OutdoorObject> now = new List<OutdoorObject>();
@@ -46,7 +47,11 @@ public class MiscTests {
 				Vector3 p = o.transform.position;
 				Assert.Equal(o.goingLeft, o.transform.localScale.x < 0);
 				Assert.Equal(o.goingLeft ? o.zOffsetLeft : o.zOffsetRight, p.z);
-				if (!last.ContainsKey(o)) { added++; last[o] = p; age[o] = 0; continue; }
+				if (!last.ContainsKey(o)) {
+					added++; last[o] = p; age[o] = 0;
+					if (removed.Contains(o.prefabName)) cameAgain.Add(o.prefabName);
+					continue;
+				}
 				// The colour is refreshed every 0.2 s.
 				if (++age[o] > 12) Assert.True(Near(SharedGameState.Instance.outdoorColor, o.mesh.renderer.material.color));
 				float step = Vector3.Distance(p, last[o]);
@@ -64,11 +69,13 @@ public class MiscTests {
 				if (o != null) continue;
 				// Removed on passing the far spawn point.
 				Assert.True(Mathf.Abs(last[o].x - o.targetPosition.x) <= o.speed / 60f + 1e-4f);
-				removed++;
+				removed.Add(o.prefabName);
 				last.Remove(o);
 			}
 		}
-		Assert.True(removed >= 2 && faded > 0 && most == 4);
+		// Every passer-by crosses, is removed and comes again.
+		Assert.Equal(4, cameAgain.Count);
+		Assert.True(faded > 0 && most == 4);
 	}
 
 	[Fact]
