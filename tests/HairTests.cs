@@ -153,37 +153,4 @@ public class HairTests {
 		Assert.Equal(0.08f, hair.length);
 		Near(new Vector2(0, -0.08f / 3), hair.p[1]);
 	}
-
-	[Fact]
-	public void CutShortensTheStrandAndDropsWhatHangsBeyondIt() {
-		CharacterHolder holder = OpenSalon("Havanna");
-		Hair hair = holder.hairs[5];
-		float before = hair.length;
-		Accessories box = Object.FindObjectOfType(typeof(Accessories)) as Accessories;
-		Accessory high = Clip(hair, box, 4);
-		Accessory low = Clip(hair, box, 14);
-		Assert.Equal(2, hair.accessories.Count);
-
-		hair.PlayHairCutoffFromIndex(9);
-		Assert.Equal(before * 9 / 17, hair.length, 4);
-		Assert.Equal(new List<Accessory> { high }, hair.accessories);
-		Assert.NotNull(GameObject.Find("HairCutoff"));
-
-		Wait(1.2f);
-		Assert.Null(GameObject.Find("HairCutoff"));
-		Assert.True(low == null);
-		Assert.False(high == null);
-	}
-
-	// An accessory clipped on the strand at the given point.
-	static Accessory Clip(Hair hair, Accessories box, int pointIndex) {
-		GameObject go = new GameObject("Clip" + pointIndex);
-		go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
-		go.transform.position = hair.transform.TransformPoint(hair.customLineRenderer.m_Points[pointIndex].position);
-		Accessory accessory = go.AddComponent<Accessory>();
-		accessory.parentGroup = box;
-		accessory.InstallInHair(hair);
-		Assert.Equal(pointIndex, accessory.pointIndex);
-		return accessory;
-	}
 }

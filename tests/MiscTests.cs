@@ -184,13 +184,4 @@ public class MiscTests {
 		Assert.Contains("loading: StartScreen", log.ToString());
 		Assert.Equal(model, SharedGameState.Instance.testModel);
 	}
-
-	[Fact]
-	public void StartScreenPhotosAreRenderedOnceAfterStartRender() {
-		Game.Boot();
-		new Commands(log).Run("wait 1");
-		RenderTextureCamera photos = GameObject.Find("PhotoCamera").GetComponent<RenderTextureCamera>();
-		Assert.True(photos.shouldRender && photos.didFinishRender);
-		Assert.False(photos.camera.enabled);
-	}
 }

@@ -12,7 +12,6 @@ public class StartTests {
 
 	void Boot() {
 		ParentalLock.visible = false;
-		SharedGameState.Instance.didShowStartScreen = false;
 		commands = new Commands(log);
 		Game.Boot();
 		Facade.Calls.Clear();

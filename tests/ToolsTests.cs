@@ -151,51 +151,164 @@ public class ToolsTests {
 		Assert.True(holder.hairs.Where((h, i) => h.length < before[i]).Count() > 4);
 	}
 
+	// Chooses a tool or colour bucket as a user does: flicks the table to its page, then taps it.
+	void Take(string name) {
+		int page = GameObject.Find(name).transform.parent.GetComponent<ToolGroup>().groupIndex;
+		int from = Mathf.RoundToInt((4 - X("CameraHolder")) / 2);
+		for (int i = from; i != page; i += page > from ? 1 : -1) {
+			c.Run(page > from ? "drag 0 700 140 300 140 0.15" : "drag 0 300 140 700 140 0.15");
+			c.Run("wait 2");
+		}
+		c.Run("tap " + name);
+		c.Run("wait 0.5");
+	}
+
+	// Finger 0 goes down on the customer at point i of the strand, offset by (dx, dy) pixels, and stays
+	// down for three frames more (the first only records where it is).
+	void Down(Hair h, int i, float dx = 0, float dy = 0) {
+		Vector2 at = Camera.main.WorldToScreenPoint(Point(h, i));
+		c.Run("down 0 " + (at.x + dx) + " " + (at.y + dy));
+		c.Run("wait 0.05");
+	}
+
 	[Fact]
-	public void TheStraightenerTakesFrizzOutBeforeCurl() {
+	public void TheCombDrawsAStrandAlongWithTheFinger() {
 		Salon();
-		Hair h = holder.hairs[0];
-		h.curlFactor = 0.5f;
-		h.frizzFactor = 0.1f;
-		ToolImplementation straightener = holder.toolImplementations[(int)ActiveTool.kToolStraightener];
-		for (int i = 0; i < 6; i++) straightener.Action(Point(h, 1), Point(h, 1), 1 / 60f);
-		Assert.Equal(0.04f, h.frizzFactor, 3);
-		Assert.Equal(0.5f, h.curlFactor, 3);
-		for (int i = 0; i < 30; i++) straightener.Action(Point(h, 1), Point(h, 1), 1 / 60f);
+		Take("Tool_Comb");
+		Hair h = holder.hairs[22];
+		Vector3 tip = Point(h, 3);
+		Vector2 at = Camera.main.WorldToScreenPoint(tip);
+		Down(h, 3);
+		// 60 pixels to the screen's right, which is world -x.
+		for (int i = 1; i <= 20; i++) c.Run("move 0 " + (at.x + 3 * i) + " " + at.y);
+		Assert.True(Point(h, 3).x < tip.x - 0.05f);
+		c.Run("up 0");
+	}
+
+	[Fact]
+	public void TheCurlerAndFrizzerStyleAStrandAndTheStraightenerTakesFrizzOutBeforeCurl() {
+		Salon();
+		Hair h = holder.hairs[22];
+		Take("Tool_Curler");
+		Down(h, 1);
+		c.Run("wait 0.5");
+		c.Run("up 0");
+		float curl = h.curlFactor;
+		Assert.True(curl > 0.2f);
+		Take("Tool_Frizzer");
+		Down(h, 1);
+		c.Run("wait 0.2");
+		c.Run("up 0");
+		float frizz = h.frizzFactor;
+		Assert.True(frizz > 0.05f);
+		Assert.Equal(curl, h.curlFactor);
+
+		Take("Tool_Straightener");
+		Down(h, 1);
+		Assert.True(h.frizzFactor < frizz);
+		Assert.Equal(curl, h.curlFactor);
+		c.Run("wait 0.5");
 		Assert.Equal(0, h.frizzFactor);
-		Assert.True(h.curlFactor < 0.5f);
+		Assert.True(h.curlFactor < curl);
+		c.Run("up 0");
 	}
 
 	[Fact]
-	public void TheGrowerFirstRegrowsAShavedStrandThenLengthensIt() {
+	public void TheBlowDryerBlowsTheStrandAwayAndDriesIt() {
 		Salon();
-		Hair h = holder.hairs[0];
-		ToolImplementation shaver = holder.toolImplementations[(int)ActiveTool.kToolShaver];
-		shaver.Action(Point(h, 0), Point(h, 0), 1 / 60f);
-		Assert.True(h.isShaved);
-		ToolImplementation grower = holder.toolImplementations[(int)ActiveTool.kToolGrower];
-		for (int i = 0; i < 20; i++) grower.Action(Point(h, 1), Point(h, 1), 1 / 60f);
-		Assert.True(h.isShaved);
-		Assert.Equal(0.08f, h.length, 3);
-		for (int i = 0; i < 30; i++) grower.Action(Point(h, 1), Point(h, 1), 1 / 60f);
-		Assert.False(h.isShaved);
-		Assert.True(h.length > 0.1f);
+		Hair h = holder.hairs[22];
+		h.wetFactor = 0.5f;
+		Take("Tool_BlowDryer");
+		Vector3 tip = Point(h, 3);
+		// Below the tip: it is blown up.
+		Down(h, 3, 0, -40);
+		c.Run("wait 0.5");
+		Assert.True(Point(h, 3).y > tip.y + 0.02f);
+		Assert.True(h.wetFactor < 0.45f);
+		Assert.True(holder.toolSounds.blowDry.isPlaying);
+		c.Run("up 0");
 	}
 
 	[Fact]
-	public void TheSprayPaintsThePartsNearTheFingerAndTheFoamOnThem() {
+	public void ShampooFoamsAStrandAndTheTowelRubsTheFoamOff() {
 		Salon();
-		Hair h = holder.hairs[0];
-		holder.toolImplementations[(int)ActiveTool.kToolShampoo].Action(Point(h, 3), Point(h, 3), 1 / 60f);
-		c.Run("wait 0.1");
+		Hair h = holder.hairs[22];
+		Take("Tool_Shampoo");
+		Down(h, 3);
+		c.Run("wait 0.3");
+		c.Run("up 0");
+		Assert.Single(h.shampooParticles);
+		Assert.True(h.shampooFactor > 0);
+
+		Take("Tool_Towel");
+		Vector2 at = Camera.main.WorldToScreenPoint(Point(h, 3));
+		Down(h, 3);
+		for (int i = 1; i <= 10; i++) c.Run("move 0 " + (at.x + 2 * i) + " " + at.y);
+		Assert.Empty(h.shampooParticles);
+		Assert.True(h.shampooFactor < 0);
+		c.Run("up 0");
+	}
+
+	[Fact]
+	public void TheShaverAndTheRazorShaveAtTheRootAndTheGrowerBringsTheStrandBack() {
+		Salon();
+		Hair a = holder.hairs[0], b = holder.hairs[23];
+		Take("Tool_Shaver");
+		Down(a, 0);
+		c.Run("up 0");
+		Assert.True(a.isShaved);
+		Assert.Equal(0.08f, a.length, 3);
+		Take("Tool_Razor");
+		Down(b, 0);
+		c.Run("up 0");
+		Assert.True(b.isShaved);
+
+		// A shaved strand regrows first (half a second), then lengthens.
+		Take("Tool_Grower");
+		Down(a, 1);
+		c.Run("wait 0.3");
+		Assert.True(a.isShaved);
+		Assert.Equal(0.08f, a.length, 3);
+		c.Run("wait 0.5");
+		Assert.False(a.isShaved);
+		Assert.True(a.length > 0.1f);
+		c.Run("up 0");
+	}
+
+	[Fact]
+	public void ThePhotoBoothCameraClicksOnceATouchAndTheCustomerPullsAFace() {
+		Salon();
+		c.Run("drag 0 300 140 700 140 0.15");
+		c.Run("wait 2");
+		Assert.Equal(ActiveTool.kToolCamera, Tool);
+		System.Func<int> clicks = () => GameObject.Find("Sounds").GetComponents<AudioSource>().Count(a => a.isPlaying && a.clip != null && a.clip.name == "camera_action");
+		Down(holder.hairs[22], 3);
+		c.Run("wait 0.3");
+		Assert.Equal(1, clicks());
+		Assert.True(holder.character.animation.IsPlaying("photo_faces"));
+		c.Run("up 0");
+		Down(holder.hairs[22], 3);
+		c.Run("up 0");
+		Assert.Equal(2, clicks());
+	}
+
+	[Fact]
+	public void TheSprayColoursThePartsNearTheFingerAndTheFoamOnThem() {
+		Salon();
+		Hair h = holder.hairs[22];
+		Take("Tool_Shampoo");
+		Down(h, 3);
+		c.Run("up 0");
 		Color32 root = h.baseColor;
-		SharedGameState.Instance.activeTipColor = Color.blue;
-		SharedGameState.Instance.activeColor = Color.blue;
-		ToolImplementation spray = holder.toolImplementations[(int)ActiveTool.kToolMakeup];
-		for (int i = 0; i < 30; i++) spray.Action(Point(h, 3), Point(h, 3), 1 / 60f);
-		Assert.True(h.tipColor.b > 200 && h.tipColor.r < 60);
+		Take("PaintBucket_Blue");
+		Down(h, 3);
+		c.Run("wait 1");
+		c.Run("up 0");
+		// The blue bucket's tip colour is (0.5, 0.6, 1).
+		Assert.True(h.tipColor.b > 200 && h.tipColor.r < 140);
 		Assert.Equal(root, h.baseColor);
 		Color foam = h.shampooParticles[0].shampooParticleSystem.GetComponent<MeshFilter>().mesh.colors[0];
-		Assert.True(foam.r < 0.95f && foam.b > 0.99f);
+		// Foam whitens the bucket's colour (0.1, 0.2, 0.8).
+		Assert.True(foam.r < 0.95f && foam.b > foam.r + 0.1f);
 	}
 }
