@@ -145,7 +145,7 @@ public class AccessoriesTests {
 		Assert.Equal(limits.maxAccessoryScale, glasses.transform.localScale.x, 3);
 		Run(commands, "move 1 {0} {1}", finger.x, finger.y + 20);
 		Assert.Equal(limits.minAccessoryScale, glasses.transform.localScale.x, 3);
-		Assert.NotEqual(0, Mathf.DeltaAngle(0, glasses.transform.eulerAngles.z), 0);
+		Assert.NotEqual(0, (glasses.transform.eulerAngles.z % 360 + 540) % 360 - 180, 0);
 		commands.Run("up 1");
 		Vector2 table = ScreenPoint(new Vector3(4.8f, 1, GameObject.Find("ToolGroup0/TablePlane").transform.position.z));
 		Run(commands, "down 1 {0} {1}", table.x, table.y);

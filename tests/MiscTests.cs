@@ -87,8 +87,8 @@ public class MiscTests {
 		c.Run("wait 1.1");
 		System.DateTime t = System.DateTime.Now;
 		float hours = t.Hour % 12 + t.Minute / 60f + t.Second / 3600f;
-		Assert.True(Mathf.Abs(Mathf.DeltaAngle(clock.hoursArm.transform.eulerAngles.z, hours * 30)) < 0.1f);
-		float minuteOff = Mathf.DeltaAngle(clock.minutesArm.transform.eulerAngles.z, t.Minute * 6);
+		Assert.True(Mathf.Abs(((hours * 30 - clock.hoursArm.transform.eulerAngles.z) % 360 + 540) % 360 - 180) < 0.1f);
+		float minuteOff = ((t.Minute * 6 - clock.minutesArm.transform.eulerAngles.z) % 360 + 540) % 360 - 180;
 		Assert.True(Mathf.Abs(minuteOff) < 0.1f || (t.Second < 2 && Mathf.Abs(minuteOff + 6) < 0.1f));
 		Color block = clock.colors[t.Hour / 3];
 		Color walls = clock.outdoorWalls.renderer.material.color;

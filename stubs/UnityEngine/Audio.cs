@@ -12,26 +12,22 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		float m_Volume = 1f;
-		bool m_Playing, m_Paused;
+		bool m_Playing;
 		public AudioClip clip;
 		public float pitch = 1f, time, dopplerLevel = 1f;
 		public bool loop, playOnAwake = true;
 
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-		public bool isPlaying => m_Playing && !m_Paused;
+		public bool isPlaying => m_Playing;
 
 		public void Play()
 		{
 			if (!m_EnableSent) { Debug.LogWarning("Can not play a disabled audio source"); return; }
 			if (clip == null) return;
-			if (!m_Paused) time = 0f;
+			time = 0f;
 			m_Playing = true;
-			m_Paused = false;
 		}
-		public void Stop() { m_Playing = m_Paused = false; time = 0f; }
-		public void Pause() { if (m_Playing) m_Paused = true; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+		public void Stop() { m_Playing = false; time = 0f; }
 
 		internal override void DoEnable() { if (playOnAwake && clip != null) Play(); }
 		internal override void DoDisable() => Stop();

@@ -1,15 +1,13 @@
-// Plain stand-in for the Unity engine: Camera (perspective/orthographic screen and world conversions, Render -> OnPostRender).
+// Plain stand-in for the Unity engine: Camera (perspective screen and world conversions, Render -> OnPostRender).
 namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
-		public bool orthographic;
+		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0.02f);
-		public int cullingMask = -1;
 		float m_Aspect = -1f;
 
 
@@ -41,7 +39,6 @@ namespace UnityEngine
 		Vector3 ViewportToLocal(Vector3 v)
 		{
 			float x = v.x * 2f - 1f, y = v.y * 2f - 1f;
-			if (orthographic) return new Vector3(x * orthographicSize * aspect, y * orthographicSize, v.z);
 			float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Vector3(x * h * aspect * v.z, y * h * v.z, v.z);
 		}
@@ -50,14 +47,12 @@ namespace UnityEngine
 		Vector3 WorldToViewportPoint(Vector3 position)
 		{
 			Vector3 l = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			if (orthographic) return new Vector3((l.x / (orthographicSize * aspect) + 1f) * 0.5f, (l.y / orthographicSize + 1f) * 0.5f, l.z);
 			float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Vector3((l.x / (l.z * h * aspect) + 1f) * 0.5f, (l.y / (l.z * h) + 1f) * 0.5f, l.z);
 		}
 		Ray ViewportPointToRay(Vector3 position)
 		{
 			Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-			if (orthographic) return new Ray(near, transform.forward);
 			return new Ray(near, near - transform.position);
 		}
 

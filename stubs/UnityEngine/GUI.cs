@@ -20,7 +20,6 @@ namespace UnityEngine
 	public class GUIElement : Behaviour
 	{
 		public virtual Rect GetScreenRect() => new Rect(transform.position.x * Screen.width, transform.position.y * Screen.height, 0f, 0f);
-		public bool HitTest(Vector3 screenPosition) => GetScreenRect().Contains(screenPosition);
 	}
 
 	public class GUITexture : GUIElement

@@ -138,11 +138,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> list = new List<GameObject>();

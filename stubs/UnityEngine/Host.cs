@@ -24,12 +24,6 @@ namespace UnityEngine
 
 		public static void Step() => Engine.Step();
 
-		public static void SetScreenSize(int width, int height)
-		{
-			Engine.screenWidth = width;
-			Engine.screenHeight = height;
-		}
-
 		public static void FingerDown(int finger, Vector2 screenPos) => Input.FingerDown(finger, screenPos);
 		public static void FingerMove(int finger, Vector2 screenPos) => Input.FingerMove(finger, screenPos);
 		public static void FingerUp(int finger) => Input.FingerUp(finger);

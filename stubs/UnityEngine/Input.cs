@@ -28,15 +28,12 @@ namespace UnityEngine
 		static Vector3 s_MousePosition;
 
 		public static Touch[] touches => (Touch[])s_Touches.Clone();
-		public static int touchCount => s_Touches.Length;
-		public static Touch GetTouch(int index) => s_Touches[index];
 		public static Vector3 mousePosition => s_MousePosition;
 
 		static Finger Mouse() => s_Fingers.Find(f => f.id == 0 && f.began);
 		public static bool GetMouseButton(int button) { Finger f = button == 0 ? Mouse() : null; return f != null && f.phase != TouchPhase.Ended; }
 
 		public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => s_Keys.Contains(key);
 
 		internal static void FingerDown(int finger, Vector2 pos)
 		{

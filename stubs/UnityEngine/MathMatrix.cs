@@ -32,12 +32,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 zero => new Matrix4x4();
 		public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
-		public bool isIdentity => this == identity;
 
 		public Vector4 GetColumn(int i) => new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]);
-		public Vector4 GetRow(int i) => new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]);
 
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
 		{
@@ -47,11 +44,6 @@ namespace UnityEngine
 					r[i, j] = a[i, 0] * b[0, j] + a[i, 1] * b[1, j] + a[i, 2] * b[2, j] + a[i, 3] * b[3, j];
 			return r;
 		}
-		public static Vector4 operator *(Matrix4x4 m, Vector4 v) => new Vector4(
-			m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
-			m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-			m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
-			m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
 		public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
 		{
 			for (int i = 0; i < 16; i++) if (a[i] != b[i]) return false;
@@ -69,12 +61,6 @@ namespace UnityEngine
 			m00 * p.x + m01 * p.y + m02 * p.z + m03,
 			m10 * p.x + m11 * p.y + m12 * p.z + m13,
 			m20 * p.x + m21 * p.y + m22 * p.z + m23);
-		public Vector3 MultiplyVector(Vector3 v) => new Vector3(
-			m00 * v.x + m01 * v.y + m02 * v.z,
-			m10 * v.x + m11 * v.y + m12 * v.z,
-			m20 * v.x + m21 * v.y + m22 * v.z);
-
-		public static Matrix4x4 Scale(Vector3 s) => new Matrix4x4 { m00 = s.x, m11 = s.y, m22 = s.z, m33 = 1f };
 
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
@@ -85,56 +71,6 @@ namespace UnityEngine
 			m.m20 = 2f * (x * z - w * y) * s.x; m.m21 = 2f * (y * z + w * x) * s.y; m.m22 = (1f - 2f * (x * x + y * y)) * s.z; m.m23 = pos.z;
 			m.m33 = 1f;
 			return m;
-		}
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
-		// OpenGL-style projection, as Unity's Matrix4x4.Perspective
-		public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-		{
-			float cot = 1f / Mathf.Tan(fov * Mathf.Deg2Rad * 0.5f);
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = cot / aspect; m.m11 = cot;
-			m.m22 = (zFar + zNear) / (zNear - zFar); m.m23 = 2f * zFar * zNear / (zNear - zFar);
-			m.m32 = -1f;
-			return m;
-		}
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 r = new Matrix4x4();
-				for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) r[i, j] = this[j, i];
-				return r;
-			}
-		}
-
-		public Matrix4x4 inverse => Inverse(this);
-		public static Matrix4x4 Inverse(Matrix4x4 m)
-		{
-			double[] a = new double[16], inv = new double[16];
-			for (int i = 0; i < 16; i++) a[i] = m[i];
-			inv[0] = a[5] * a[10] * a[15] - a[5] * a[11] * a[14] - a[9] * a[6] * a[15] + a[9] * a[7] * a[14] + a[13] * a[6] * a[11] - a[13] * a[7] * a[10];
-			inv[4] = -a[4] * a[10] * a[15] + a[4] * a[11] * a[14] + a[8] * a[6] * a[15] - a[8] * a[7] * a[14] - a[12] * a[6] * a[11] + a[12] * a[7] * a[10];
-			inv[8] = a[4] * a[9] * a[15] - a[4] * a[11] * a[13] - a[8] * a[5] * a[15] + a[8] * a[7] * a[13] + a[12] * a[5] * a[11] - a[12] * a[7] * a[9];
-			inv[12] = -a[4] * a[9] * a[14] + a[4] * a[10] * a[13] + a[8] * a[5] * a[14] - a[8] * a[6] * a[13] - a[12] * a[5] * a[10] + a[12] * a[6] * a[9];
-			inv[1] = -a[1] * a[10] * a[15] + a[1] * a[11] * a[14] + a[9] * a[2] * a[15] - a[9] * a[3] * a[14] - a[13] * a[2] * a[11] + a[13] * a[3] * a[10];
-			inv[5] = a[0] * a[10] * a[15] - a[0] * a[11] * a[14] - a[8] * a[2] * a[15] + a[8] * a[3] * a[14] + a[12] * a[2] * a[11] - a[12] * a[3] * a[10];
-			inv[9] = -a[0] * a[9] * a[15] + a[0] * a[11] * a[13] + a[8] * a[1] * a[15] - a[8] * a[3] * a[13] - a[12] * a[1] * a[11] + a[12] * a[3] * a[9];
-			inv[13] = a[0] * a[9] * a[14] - a[0] * a[10] * a[13] - a[8] * a[1] * a[14] + a[8] * a[2] * a[13] + a[12] * a[1] * a[10] - a[12] * a[2] * a[9];
-			inv[2] = a[1] * a[6] * a[15] - a[1] * a[7] * a[14] - a[5] * a[2] * a[15] + a[5] * a[3] * a[14] + a[13] * a[2] * a[7] - a[13] * a[3] * a[6];
-			inv[6] = -a[0] * a[6] * a[15] + a[0] * a[7] * a[14] + a[4] * a[2] * a[15] - a[4] * a[3] * a[14] - a[12] * a[2] * a[7] + a[12] * a[3] * a[6];
-			inv[10] = a[0] * a[5] * a[15] - a[0] * a[7] * a[13] - a[4] * a[1] * a[15] + a[4] * a[3] * a[13] + a[12] * a[1] * a[7] - a[12] * a[3] * a[5];
-			inv[14] = -a[0] * a[5] * a[14] + a[0] * a[6] * a[13] + a[4] * a[1] * a[14] - a[4] * a[2] * a[13] - a[12] * a[1] * a[6] + a[12] * a[2] * a[5];
-			inv[3] = -a[1] * a[6] * a[11] + a[1] * a[7] * a[10] + a[5] * a[2] * a[11] - a[5] * a[3] * a[10] - a[9] * a[2] * a[7] + a[9] * a[3] * a[6];
-			inv[7] = a[0] * a[6] * a[11] - a[0] * a[7] * a[10] - a[4] * a[2] * a[11] + a[4] * a[3] * a[10] + a[8] * a[2] * a[7] - a[8] * a[3] * a[6];
-			inv[11] = -a[0] * a[5] * a[11] + a[0] * a[7] * a[9] + a[4] * a[1] * a[11] - a[4] * a[3] * a[9] - a[8] * a[1] * a[7] + a[8] * a[3] * a[5];
-			inv[15] = a[0] * a[5] * a[10] - a[0] * a[6] * a[9] - a[4] * a[1] * a[10] + a[4] * a[2] * a[9] + a[8] * a[1] * a[6] - a[8] * a[2] * a[5];
-			double det = a[0] * inv[0] + a[1] * inv[4] + a[2] * inv[8] + a[3] * inv[12];
-			if (det == 0) return zero;
-			Matrix4x4 r = new Matrix4x4();
-			for (int i = 0; i < 16; i++) r[i] = (float)(inv[i] / det);
-			return r;
 		}
 
 		public override bool Equals(object o) => o is Matrix4x4 m && this == m;

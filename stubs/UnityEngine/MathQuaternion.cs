@@ -8,14 +8,6 @@ namespace UnityEngine
 
 		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
-		public float this[int i]
-		{
-			get { return i == 0 ? x : i == 1 ? y : i == 2 ? z : i == 3 ? w : throw new System.IndexOutOfRangeException("Invalid Quaternion index!"); }
-			set { if (i == 0) x = value; else if (i == 1) y = value; else if (i == 2) z = value; else if (i == 3) w = value; else throw new System.IndexOutOfRangeException("Invalid Quaternion index!"); }
-		}
-
-		public void Set(float nx, float ny, float nz, float nw) { x = nx; y = ny; z = nz; w = nw; }
-
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
 			a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
@@ -32,9 +24,6 @@ namespace UnityEngine
 				(xy + wz) * p.x + (1f - (xx + zz)) * p.y + (yz - wx) * p.z,
 				(xz - wy) * p.x + (yz + wx) * p.y + (1f - (xx + yy)) * p.z);
 		}
-
-		public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 
 		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 		public static float Angle(Quaternion a, Quaternion b) => Mathf.Acos(Mathf.Min(Mathf.Abs(Dot(a, b)), 1f)) * 2f * Mathf.Rad2Deg;
@@ -118,56 +107,12 @@ namespace UnityEngine
 			}
 			return Norm(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
 		}
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-			return Norm(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-		}
 
 		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
 		{
 			float angle = Angle(from, to);
 			if (angle == 0f) return to;
 			return SlerpUnclamped(from, to, Mathf.Min(1f, maxDegreesDelta / angle));
-		}
-
-		public static Quaternion FromToRotation(Vector3 from, Vector3 to)
-		{
-			Vector3 f = from.normalized, t = to.normalized;
-			Vector3 axis = Vector3.Cross(f, t);
-			float d = Vector3.Dot(f, t);
-			if (axis.sqrMagnitude < 1e-12f)
-			{
-				if (d > 0f) return identity;
-				axis = Vector3.Cross(f, Vector3.right);
-				if (axis.sqrMagnitude < 1e-6f) axis = Vector3.Cross(f, Vector3.up);
-				return AngleAxis(180f, axis);
-			}
-			return AngleAxis(Mathf.Acos(Mathf.Clamp(d, -1f, 1f)) * Mathf.Rad2Deg, axis);
-		}
-
-		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
-		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
-		{
-			Vector3 f = forward.normalized;
-			if (f.sqrMagnitude == 0f) return identity;
-			Vector3 r = Vector3.Cross(up, f).normalized;
-			if (r.sqrMagnitude == 0f) return FromToRotation(Vector3.forward, f);
-			Vector3 u = Vector3.Cross(f, r);
-			return FromMatrix(r.x, u.x, f.x, r.y, u.y, f.y, r.z, u.z, f.z);
-		}
-
-		// rotation matrix (rows) to quaternion
-		internal static Quaternion FromMatrix(float m00, float m01, float m02, float m10, float m11, float m12, float m20, float m21, float m22)
-		{
-			float tr = m00 + m11 + m22, s;
-			if (tr > 0f) { s = Mathf.Sqrt(tr + 1f) * 2f; return new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s); }
-			if (m00 > m11 && m00 > m22) { s = Mathf.Sqrt(1f + m00 - m11 - m22) * 2f; return new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s); }
-			if (m11 > m22) { s = Mathf.Sqrt(1f + m11 - m00 - m22) * 2f; return new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s); }
-			s = Mathf.Sqrt(1f + m22 - m00 - m11) * 2f;
-			return new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
 		}
 
 		static Quaternion Norm(Quaternion q)

@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal bool m_Destroyed;
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public int GetInstanceID() => m_Id;
 
 		static bool IsNull(Object o) => (object)o == null || o.m_Destroyed;
 		public static bool operator ==(Object a, Object b)

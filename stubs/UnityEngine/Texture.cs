@@ -15,12 +15,6 @@ namespace UnityEngine
 			Color32 p = c;
 			for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = p;
 		}
-		internal override Object CloneAsset()
-		{
-			Texture t = (Texture)Copy();
-			t.m_Pixels = (Color32[])m_Pixels.Clone();
-			return t;
-		}
 	}
 
 	public class Texture2D : Texture
@@ -33,11 +27,7 @@ namespace UnityEngine
 			Allocate(width, height);
 		}
 
-		int Index(int x, int y) => Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1);
-		public Color GetPixel(int x, int y) => m_Pixels.Length == 0 ? Color.clear : (Color)m_Pixels[Index(x, y)];
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
-		public void SetPixels(Color[] colors) { for (int i = 0; i < m_Pixels.Length && i < colors.Length; i++) m_Pixels[i] = colors[i]; }
-		public void Apply() { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
 		// Copies from the active render texture (or the blank screen) into this texture at destX, destY.
@@ -134,17 +124,13 @@ namespace UnityEngine
 		public static RenderTexture active;
 		public int depth;
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-		public bool Create() { if (m_Pixels.Length != width * height) Allocate(width, height); return true; }
-		public void Release() { }
 	}
 
 	public class TextAsset : Object
 	{
 		readonly byte[] m_Bytes;
-		// For the host and the data files: the asset's bytes (text is read as UTF-8).
+		// For the host and the data files: the asset's bytes.
 		public TextAsset(byte[] bytes) { m_Bytes = bytes ?? new byte[0]; }
-		public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text ?? "")) { }
 		public byte[] bytes => (byte[])m_Bytes.Clone();
-		public string text => System.Text.Encoding.UTF8.GetString(m_Bytes);
 	}
 }

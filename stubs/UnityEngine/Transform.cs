@@ -17,7 +17,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -105,7 +104,6 @@ namespace UnityEngine
 				return m_Parent == null ? m : m_Parent.localToWorldMatrix * m;
 			}
 		}
-		public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
 
 		static Vector3 Divide(Vector3 a, Vector3 b) =>
 			new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
