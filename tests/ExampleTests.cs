@@ -3,13 +3,11 @@ using UnityEngine;
 using Xunit;
 
 public class ExampleTests {
-	static string PlayInSalon(params string[] lines) {
+	static void PlayInSalon(params string[] lines) {
 		Game.Boot();
-		StringWriter output = new StringWriter();
-		Commands commands = new Commands(output);
+		Commands commands = new Commands(new StringWriter());
 		Application.LoadLevel("Salon");
 		foreach (string line in lines) commands.Run(line);
-		return output.ToString();
 	}
 
 	[Fact]
