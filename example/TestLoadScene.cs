@@ -5,7 +5,7 @@ public static class TestLoadScene {
 	public static void Register() {}
 
 	public static void Build() {
-		// Looks down -z from z = 10, the view AutoPlacement's depth (camera z less object z) is measured in.
+		// Looks down -z from z = 10.
 		GameObject cameraObject = new GameObject("Main Camera");
 		cameraObject.tag = "MainCamera";
 		cameraObject.transform.position = new Vector3(0, 0, 10);

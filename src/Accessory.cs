@@ -204,16 +204,12 @@ public class Accessory : MonoBehaviour {
 	{
 		Vector3 hairPosition = hairObjectToFollow.customLineRenderer.transform.TransformPoint(hairObjectToFollow.customLineRenderer.m_Points[pointIndex].position+positionOffset);
 		hairPosition.z = zOffset;
-		// Back-hair accessories get their z moved back by 0.12 but their position is not written,
-		// so only their rotation follows.
+		// Back-hair accessories sit 0.12 further back.
 		if(belongsToBackHair)
 		{
 			hairPosition.z -= 0.12f;
 		}
-		else
-		{
-			gameObject.transform.position = hairPosition;
-		}
+		gameObject.transform.position = hairPosition;
 		gameObject.transform.rotation = Quaternion.Euler(0,0,hairRotation()-initialAngle);
 	}
 	

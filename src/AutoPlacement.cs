@@ -15,8 +15,8 @@ public class AutoPlacement : MonoBehaviour {
     Ray ray = Camera.main.ScreenPointToRay((Vector3)p);
 
     // Places the object at the top-left screen corner plus padding, at the object's original z
-    // depth.
-    float d = Camera.main.transform.position.z - gameObject.transform.position.z;
+    // depth, whichever way along z the camera looks.
+    float d = Mathf.Abs(Camera.main.transform.position.z - gameObject.transform.position.z);
 
     gameObject.transform.position = ray.GetPoint(d);
 	}

@@ -54,6 +54,8 @@ public class MeshMerger : MonoBehaviour {
 			// Identity bind pose keeps vertices in their source's local space, placed by that
 			// source's transform.
 			bindPoses[tr] = Matrix4x4.identity;
+			// A mesh's colours start at its first vertex, even after meshes without colours.
+			c = v;
 			foreach (Vector3 vertex in filter.mesh.vertices) {
 				// Every vertex follows only its own source, at full weight.
 				boneWeights[v].weight0 = 1;

@@ -26,8 +26,8 @@ public class SaveHair : MonoBehaviour
 		BinaryReader reader = new BinaryReader (stream);
 		using (reader) {
 			int index = 0;
-			// PeekChar gives -1 at the end of the stream.
-			while (reader.PeekChar() >= 0) {
+			// Up to the end of the stream; the bytes are not text, so none is decoded to find it.
+			while (reader.BaseStream.Position < reader.BaseStream.Length) {
 				HairSaveData saveData = HairSaveData.ReadFromBinary (reader);
 				GameObject hairObject = GameObjectUtils.findChildNamed(saveData.name, characterHolder.character);
 				if (hairObject != null) {

@@ -105,15 +105,24 @@ public class AccessoriesTests {
 	public void AnAccessoryDroppedOnAStrandFollowsIt() {
 		Open(0);
 		CharacterHolder holder = GameObject.Find("SetupScene").GetComponent<CharacterHolder>();
-		Hair strand = System.Array.Find(holder.hairs, h => !h.isBackHair);
-		GameObject bow = Place(2, StrandPoint(strand, strand.customLineRenderer.vertexCount / 2));
-		Hair hair = bow.transform.parent.GetComponent<Hair>();
-		Accessory accessory = bow.GetComponent<Accessory>();
-		Assert.Contains(accessory, hair.accessories);
-		// The customer goes along with the table to the next page, and the bow with the strand.
-		GoTo(commands, 1);
-		Vector3 point = StrandPoint(hair, accessory.pointIndex);
-		Assert.InRange(Vector2.Distance(bow.transform.position, point), 0, 0.12f);
+		// One on a strand in front, one on the tip of a strand at the back.
+		Hair strand = System.Array.FindLast(holder.hairs, h => !h.isBackHair), back = System.Array.Find(holder.hairs, h => h.isBackHair);
+		GameObject[] placed = { Place(2, StrandPoint(strand, strand.customLineRenderer.vertexCount / 2)), Place(2, StrandPoint(back, back.customLineRenderer.vertexCount - 1)) };
+		Assert.Equal(back.transform, placed[1].transform.parent);
+		// The customer goes along with the table to the comb's page, and each with its strand; the
+		// comb then draws the back strand 60 pixels aside.
+		GoTo(commands, 3);
+		Vector2 at = ScreenPoint(back.transform.TransformPoint(back.p[1]));
+		Run(commands, "down 0 {0} {1}", at.x, at.y);
+		for (int i = 1; i <= 20; i++) Run(commands, "move 0 {0} {1}", at.x + 3 * i, at.y);
+		commands.Run("up 0");
+		foreach (GameObject placedOne in placed) {
+			Hair hair = placedOne.transform.parent.GetComponent<Hair>();
+			Accessory accessory = placedOne.GetComponent<Accessory>();
+			Assert.Contains(accessory, hair.accessories);
+			Vector3 point = StrandPoint(hair, accessory.pointIndex);
+			Assert.InRange(Vector2.Distance(placedOne.transform.position, point), 0, 0.12f);
+		}
 	}
 
 	[Fact]
