@@ -535,7 +535,7 @@ public class Accessories : MonoBehaviour {
 		        Quaternion originalRot = activeAccessory.transform.rotation;
 				Quaternion newRot = Quaternion.Euler( Vector3.zero );
 		        activeAccessory.transform.rotation = Quaternion.RotateTowards(originalRot, newRot, 8);
-				if (activeAccessory.transform.rotation.z < 0.001f) {
+				if (Mathf.Abs(activeAccessory.transform.rotation.z) < 0.001f) {
 					shouldRotate = false;
 				}
 			}

@@ -11,7 +11,7 @@ public class ButtonListener : MonoBehaviour {
 	
 	void OnEnable()
 	{
-		StartCoroutine( enableTouch() );
+		StartCoroutine( "enableTouch" );
 	}
 	
 	private IEnumerator enableTouch()
@@ -26,10 +26,11 @@ public class ButtonListener : MonoBehaviour {
 	
 	/// <summary>
 	/// Unsubscribing here stops a disabled button from getting events; if the button is disabled
-	/// within 0.1 s, the delayed coroutine never runs and nothing is added.
+	/// within 0.1 s, the delayed coroutine is stopped, so nothing is added.
 	/// </summary>
 	void OnDisable()
 	{
+		StopCoroutine("enableTouch");
 		FingerGestures.OnFingerDown -= FingerGestures_OnFingerDown;
 		FingerGestures.OnFingerUp -= FingerGestures_OnFingerUp;
 		FingerGestures.OnFingerMove -= FingerGestures_OnFingerMove;

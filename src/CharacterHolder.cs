@@ -239,12 +239,12 @@ public class CharacterHolder : MonoBehaviour {
 		// Each frame there is a 20% chance to refresh the wet particle of one random strand, and a
 		// 10% chance to play its shampoo particle.
 		if(Random.value > 0.8) {
-			int hair = (int) (Random.value * hairCount);
+			int hair = Random.Range(0, hairCount);
 			hairs[hair].UpdateWetParticle();
 		}
 		
 		if(Random.value > 0.9) {
-			int hair = (int) (Random.value * hairCount);
+			int hair = Random.Range(0, hairCount);
 			hairs[hair].PlayShampooParticle();
 		}
 		

@@ -16,7 +16,9 @@ public class CharacterSounds : MonoBehaviour
 
 	private void OnEnable ()
 	{
-		soundSource = gameObject.AddComponent<AudioSource>();
+		// One source for the object's life, however often it is enabled again.
+		if (soundSource == null)
+			soundSource = gameObject.AddComponent<AudioSource>();
 	}
 
 	private void PlaySound(string clipName)

@@ -25,8 +25,8 @@ public class FullscreenQuad : MonoBehaviour
 		
 		GL.PushMatrix();
 		
-		m_Material.SetPass(0);
 		m_Material.color = color;
+		m_Material.SetPass(0);
 	
 		// Pixel matrix lets vertices use screen pixels, from (0,0) to (width,height).
 		GL.LoadPixelMatrix();

@@ -16,9 +16,9 @@ public class PaintBucket : MonoBehaviour {
 	private bool isActive = false;
 	
 	void Start() {
-		sprayCanTop.renderer.material.color = canColor;
 		// Forces every colour fully opaque whatever alpha was set in the inspector.
 		hairColor.a = tipColor.a = canColor.a = centerColor1.a = centerColor2.a = 1f;
+		sprayCanTop.renderer.material.color = canColor;
 	}
 	
 	/// <summary>

@@ -15,7 +15,9 @@ public class Screenshot : MonoBehaviour
 		string photoPath = Application.persistentDataPath + "/photo" + dateTimeString + ".png";
 		Debug.Log("Storing photo: "+photoPath);
 
-		// ReadPixels copies from the active render target, so it must be set first.
+		// ReadPixels copies from the active render target, so it must be set first, and is put back
+		// after.
+		RenderTexture previous = RenderTexture.active;
 		RenderTexture.active = renderTexture;
 		int width = renderTexture.width;
 		int height = renderTexture.height;
@@ -23,7 +25,10 @@ public class Screenshot : MonoBehaviour
 		Texture2D tex = new Texture2D(width, height, TextureFormat.RGB24, false);
 		tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
 
+		RenderTexture.active = previous;
+
 		byte[] pngData = tex.EncodeToPNG();
+		Destroy(tex);
 		File.WriteAllBytes(photoPath, pngData);
 
 		// Only after the file is written does the native Android helper add it to the gallery.

@@ -38,6 +38,6 @@ public class SetupScene : MonoBehaviour {
 		
 		GameObject debug = GameObject.Find("Debug");
 		// SaveHair is added only when the Debug object is active.
-		if (debug.active) debug.AddComponent("SaveHair");
+		if (debug != null && debug.active) debug.AddComponent("SaveHair");
 	}
 }

@@ -90,7 +90,7 @@ public class StartScreenController : MonoBehaviour {
 	
 	void OnEnable()
 	{
-		StartCoroutine(enableTouch());
+		StartCoroutine("enableTouch");
 	}
 	
 	private IEnumerator enableTouch()
@@ -105,6 +105,7 @@ public class StartScreenController : MonoBehaviour {
 	
 	void OnDisable()
 	{
+		StopCoroutine("enableTouch");
 		FingerGestures.OnFingerDown -= HandleFingerGesturesOnFingerDown;
 		FingerGestures.OnFingerUp -= HandleFingerGesturesOnFingerUp;
 	}
@@ -195,6 +196,7 @@ public class StartScreenController : MonoBehaviour {
 			{
 				ResetActive();
 			}
+			activePhoto = null;
 		}
 	}
 	

@@ -30,6 +30,8 @@ public class Tool : MonoBehaviour {
 		if (mainModel.animation["ToolSelectionInactive"] || customAnimationInactive.Length > 0) {
 			playInactiveAnimation();
 		}
+		// Any other tool starts inactive as it stands, so its first selection animates.
+		isActive = false;
 	}
 	
 	public void playActiveAnimation() {

@@ -37,7 +37,7 @@ public class TouchHandler : MonoBehaviour {
 	
 	void OnEnable()
 	{
-		StartCoroutine(enableTouch());
+		StartCoroutine("enableTouch");
 	}	
 	
 	IEnumerator enableTouch()
@@ -57,6 +57,7 @@ public class TouchHandler : MonoBehaviour {
 	
 	void OnDisable()
 	{
+		StopCoroutine("enableTouch");
 		FingerGestures.OnFingerUp -= onTouchUp;
 		FingerGestures.OnFingerDown -= onTouchBegan;
 		FingerGestures.OnFingerMove -= onTouchMoved;

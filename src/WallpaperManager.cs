@@ -121,12 +121,11 @@ public class WallpaperManager : MonoBehaviour {
 		if(!canCancel){
 		    return;
 		}
-		// Stops by name, but the coroutine was started with an IEnumerator, so this stop call may
-		// have no effect.
+		// Started and stopped by name, so a change still going down is stopped for the new one.
 		if (isAnimating == true)  StopCoroutine("animatedTextureChange");
 		isAnimating = true;
 		
-		StartCoroutine(animatedTextureChange());
+		StartCoroutine("animatedTextureChange");
 	}
 	
 	IEnumerator animateWallpaperUp () {
