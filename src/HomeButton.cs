@@ -42,7 +42,7 @@ public class HomeButton : MonoBehaviour {
 	
 	void OnEnable()
 	{
-		StartCoroutine(enableTouch());
+		StartCoroutine("enableTouch");
 	}	
 	
 	IEnumerator enableTouch()
@@ -54,6 +54,7 @@ public class HomeButton : MonoBehaviour {
 	
 	void OnDisable()
 	{
+		StopCoroutine("enableTouch");
 		FingerGestures.OnFingerDown -= HandleFingerGesturesOnFingerDown;
 		FingerGestures.OnFingerUp -= HandleFingerGesturesOnFingerUp;
 	}
