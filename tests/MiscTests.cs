@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The street, the clock, the radio and the debug helpers (issue 8, jobs 2-5).
+// The street, the clock, the radio and the debug helpers.
 public class MiscTests {
 	StringWriter log = new StringWriter();
 

@@ -5,7 +5,7 @@ using TelvelixGrowTool;
 using UnityEngine;
 using Xunit;
 
-// The game's start (issue 3) and the way back from the salon (issue 8 job 1), driven as a user would.
+// The game's start and the way back from the salon, driven as a user would.
 public class StartTests {
 	readonly StringWriter log = new StringWriter();
 	Commands commands;

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The tools table and the hair tools (issue 5).
+// The tools table and the hair tools.
 public class ToolsTests {
 	Commands c;
 	CharacterHolder holder;
