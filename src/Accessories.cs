@@ -17,7 +17,7 @@ public class AccessoryGroup
 	/// </summary>
 	public string currentAccessoryName() {
 
-		string accssoryString = accessories[accessoryIndex];
+		string accessoryString = accessories[accessoryIndex];
 
 		accessoryIndex ++;
 
@@ -25,7 +25,7 @@ public class AccessoryGroup
 			accessoryIndex = 0;
 		}
 
-		return accssoryString;
+		return accessoryString;
 	}
 
 }
@@ -89,16 +89,16 @@ public class Accessories : MonoBehaviour {
 			return;
 		}
 
-		// instantitate a new accessory from the "Accessories/(name)" prefab
+		// instantiate a new accessory from the "Accessories/(name)" prefab
 		GameObject accessory = (GameObject)Instantiate( Resources.Load( "Accessories/" + agroup.currentAccessoryName() ));
 		
-		// assing it to the parent
+		// assign it to the parent
 		accessory.transform.parent = agroup.spawnGameObject.transform;
 			
 		// position it back in the table
 		accessory.transform.localPosition = new Vector3( 0, -1, 0);
 		
-		// add an animation to it'
+		// add an animation to it
 		accessory.AddComponent<SpawnAnimation>();
 		
 		AccessoryHolder holder = accessory.GetComponent<AccessoryHolder>();
@@ -268,9 +268,9 @@ public class Accessories : MonoBehaviour {
 			Ray ray = Camera.main.ScreenPointToRay(fingerPos);
 			RaycastHit hit;
 			// Only colliders on layers 9 and 11 can be picked.
-			int tableCorrectioMask = (1 << 9) + (1 << 11);
+			int tableCorrectionMask = (1 << 9) + (1 << 11);
 
-			if (Physics.Raycast(ray,out hit,100,tableCorrectioMask)) {
+			if (Physics.Raycast(ray,out hit,100,tableCorrectionMask)) {
 	
                                                       	if (hit.collider.gameObject.tag == "ToolsTable") {
                                                       		return;
@@ -481,9 +481,9 @@ public class Accessories : MonoBehaviour {
 			}
 			
 			// Atan2 returns the angle in radians of the line between the two fingers
-	       float acosval =  Mathf.Atan2(finger1.Position.y -finger2.Position.y,finger1.Position.x - finger2.Position.x) * 180 / 3.1415f;
+	       float angle =  Mathf.Atan2(finger1.Position.y -finger2.Position.y,finger1.Position.x - finger2.Position.x) * 180 / 3.1415f;
 
-			return Quaternion.Euler(new Vector3(	0, 0, -acosval));
+			return Quaternion.Euler(new Vector3(	0, 0, -angle));
 	}
 
 	private void UpdateZPositions() {

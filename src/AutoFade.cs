@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Simple scren fader.
+/// Simple screen fader.
 /// </summary>
 
 public class AutoFade : MonoBehaviour

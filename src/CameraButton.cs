@@ -57,9 +57,9 @@ public class CameraButton : ButtonListener
 		if(photo != null)
 			return;
 
-		GameObject scb = GameObject.Find("SelectCharacterButtonHolder");
-        ShowHideRenderer smblr = scb.GetComponent<ShowHideRenderer>();
-        smblr.Hide();
+		GameObject button = GameObject.Find("SelectCharacterButtonHolder");
+        ShowHideRenderer showHideRenderer = button.GetComponent<ShowHideRenderer>();
+        showHideRenderer.Hide();
 	
 		// Add flash
 		flash = gameObject.AddComponent<Flash>();
@@ -77,17 +77,17 @@ public class CameraButton : ButtonListener
 		if (photoRoll != null)
 			photoRoll.collider.enabled = false;
 
-		GameObject wcph = GameObject.Find ("Webcam");
-		if (wcph != null) {
-			wcph.collider.enabled = false;
+		GameObject webcam = GameObject.Find ("Webcam");
+		if (webcam != null) {
+			webcam.collider.enabled = false;
 		}
 
 		// The snapshot coroutine starts before the face animation and touch lock; it waits 0.05 s,
 		// so those take effect before rendering.
 		StartCoroutine(TakeSnapshot());
 		
-		GameObject animScript = GameObject.Find("SetupScene");
-		CharacterHolder holder = animScript.GetComponent<CharacterHolder>();
+		GameObject setupScene = GameObject.Find("SetupScene");
+		CharacterHolder holder = setupScene.GetComponent<CharacterHolder>();
 		holder.characterAnimation.PlayFaceAnimation();
 		
 		TouchHandler touchHandler = GameObject.Find("TouchHandler").GetComponent<TouchHandler>();
@@ -123,8 +123,8 @@ public class CameraButton : ButtonListener
 		// Frees assets left unused by the screenshot capture.
 		Resources.UnloadUnusedAssets();
 
-		GameObject animScript = GameObject.Find("SetupScene");
-		CharacterHolder holder = animScript.GetComponent<CharacterHolder>();
+		GameObject setupScene = GameObject.Find("SetupScene");
+		CharacterHolder holder = setupScene.GetComponent<CharacterHolder>();
 		holder.characterAnimation.PlayIdleAnimation();
 		
 		StartCoroutine(animatePhoto());	

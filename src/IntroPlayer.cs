@@ -11,7 +11,7 @@ public class IntroPlayer : MonoBehaviour
 		// The Android clip name always replaces the default before the movie is played.
 		clipName = "IntroMovie_android.mp4";
 
-		// this is a workaround that ensures that the moview "stays put" after changing orientation
+		// this is a workaround that ensures that the movie "stays put" after changing orientation
 		yield return new WaitForSeconds( 0.1f );
 
 		TelvelixGrowTool.Facade.OnApplicationStart();

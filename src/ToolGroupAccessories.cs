@@ -64,7 +64,7 @@ public class ToolGroupAccessories : MonoBehaviour {
 
 	// Utility functions
 
-	// Gets the z value of the positon of the table the accessory was thrown from
+	// Gets the z value of the position of the table the accessory was thrown from
 	private Vector3 startPositionForAccessory(GameObject accessory) {
 		Accessory a = accessory.GetComponent<Accessory>();
 		
@@ -83,7 +83,7 @@ public class ToolGroupAccessories : MonoBehaviour {
 		return distanceToTable;
 	}
 
-	// When an finger moves
+	// When a finger moves
 
 
 	// Resize this thing
@@ -223,7 +223,7 @@ public class ToolGroupAccessories : MonoBehaviour {
 		}
 	}
 
-	// When an finger releases the screen	
+	// When a finger releases the screen	
     private void onTouchUp(int fingerIndex, Vector2 fingerPos, float timeHeldDown) {
 		if (fingerIndex == firstFinger) {
 			firstFinger = -1;
@@ -237,15 +237,15 @@ public class ToolGroupAccessories : MonoBehaviour {
 			// accessories leave the list.
 			spawnedAccessories.Remove(activeAccessory);
 
-			//Trow acessory away if necessary
+			//Throw accessory away if necessary
 			Accessory accessory = activeAccessory.GetComponent<Accessory>();
-			CharacterHolder animScript = GameObject.Find("SetupScene").GetComponent<CharacterHolder>();
+			CharacterHolder characterHolder = GameObject.Find("SetupScene").GetComponent<CharacterHolder>();
 			
 			if (accessory.isHat) {
-				if (animScript.DropHat(activeAccessory))
+				if (characterHolder.DropHat(activeAccessory))
 					spawnedAccessories.Add(activeAccessory);
 			} else {
-				if (animScript.DropAccessory(activeAccessory))
+				if (characterHolder.DropAccessory(activeAccessory))
 					spawnedAccessories.Add(activeAccessory);
 			}			
 			
@@ -261,7 +261,7 @@ public class ToolGroupAccessories : MonoBehaviour {
 			secondFinger = -1;
 	}
 
-	// When an finger first touches the screen
+	// When a finger first touches the screen
     private void onTouchBegan(int fingerIndex, Vector2 fingerPos) {
 		if (firstFinger < 0) {
 			Ray ray = Camera.main.ScreenPointToRay(fingerPos);
