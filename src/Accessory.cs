@@ -49,7 +49,7 @@ public class Accessory : MonoBehaviour {
 		float closestDist = 1.0f;
 		int closestPointIndex = 1;
 		
-		Vector2 accessoryPosition =  (Vector2)h.transform.InverseTransformPoint(gameObject.transform.position);
+		Vector2 accessoryPosition =  h.transform.InverseTransformPoint(gameObject.transform.position);
 		
 		for(int i=0; i<h.customLineRenderer.vertexCount; i++)
 		{

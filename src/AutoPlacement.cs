@@ -11,8 +11,8 @@ public class AutoPlacement : MonoBehaviour {
     // padding.x is used.
     paddingLocal.x = paddingLocal.y = padding.x * Screen.width / 320.0f;
 	
-    Vector2 p = (Vector3)new Vector3(paddingLocal.x, Screen.height - paddingLocal.y);
-    Ray ray = Camera.main.ScreenPointToRay((Vector3)p);
+    Vector2 p = new Vector2(paddingLocal.x, Screen.height - paddingLocal.y);
+    Ray ray = Camera.main.ScreenPointToRay(p);
 
     // Places the object at the top-left screen corner plus padding, at the object's original z
     // depth, whichever way along z the camera looks.

@@ -72,14 +72,14 @@ public class MeshMerger : MonoBehaviour {
 				uvs[u++] = uv;
 			} 
 			++tr;
-			MeshRenderer r = (MeshRenderer)((Component)filter).gameObject.GetComponent(typeof(MeshRenderer));
+			MeshRenderer r = (MeshRenderer)filter.gameObject.GetComponent(typeof(MeshRenderer));
 			if(r)
 			{
 				r.enabled = false;
 			}
 		}
 		Mesh combinedMesh = new Mesh();
-		combinedMesh.name = base.gameObject.name;
+		combinedMesh.name = gameObject.name;
 		combinedMesh.vertices = vertices; 
 		combinedMesh.boneWeights = boneWeights;
 		combinedMesh.uv = uvs;
@@ -90,7 +90,7 @@ public class MeshMerger : MonoBehaviour {
 		combinedMesh.RecalculateNormals ();
 		combinedMesh.Optimize ();
 		
-		SkinnedMeshRenderer r2 = (SkinnedMeshRenderer) base.gameObject.AddComponent(typeof(SkinnedMeshRenderer));
+		SkinnedMeshRenderer r2 = (SkinnedMeshRenderer) gameObject.AddComponent(typeof(SkinnedMeshRenderer));
 		r2.updateWhenOffscreen = true;
 		r2.sharedMaterial = material;
 		r2.quality = SkinQuality.Bone1;
@@ -103,7 +103,7 @@ public class MeshMerger : MonoBehaviour {
 	}
 	
 	void OnDestroy () {
-		MeshFilter filter = base.gameObject.GetComponent<MeshFilter> ();
+		MeshFilter filter = gameObject.GetComponent<MeshFilter> ();
 		GameObject.Destroy (filter);
 	}
 }

@@ -46,7 +46,7 @@ public class OutdoorObject : MonoBehaviour {
 		
 		if (soundClip.Length > 0)
 		{
-			AudioSource audio = gameObject.AddComponent<AudioSource>() as AudioSource;
+			AudioSource audio = gameObject.AddComponent<AudioSource>();
 			audio.clip = Resources.Load("Sounds/OutdoorSounds/" + soundClip) as AudioClip;
 			audio.loop = true;
 			audio.dopplerLevel = 5;

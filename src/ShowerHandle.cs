@@ -53,7 +53,7 @@ public class ShowerHandle : MonoBehaviour {
 		// Must match the 20 points written in LateUpdate.
 		lineRenderer.SetVertexCount(20);
 		
-		points[2] = points[1] = points[0] = (Vector2)gameObject.transform.position;
+		points[2] = points[1] = points[0] = gameObject.transform.position;
 		points[2].y = springFixedPosition.y;
 		points[1].y += 1.5f;
 		

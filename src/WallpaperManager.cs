@@ -188,8 +188,8 @@ public class WallpaperManager : MonoBehaviour {
         // With 0 degrees and a 1024/1024 scale, the matrix is the identity shifted around the
         // centre (0.5, 0.5).
         Matrix4x4 bgMatrix = Matrix4x4.TRS(Vector3.zero, rot, new Vector3((bgWidth / sinAngle), (bgHeight / sinAngle), 1));
-        Matrix4x4 bgOffset = Matrix4x4.TRS((Vector3)(-bgPt), Quaternion.identity, new Vector3(1.0f, 1.0f, 1.0f));
-        Matrix4x4 bgOffsetInverse = Matrix4x4.TRS((Vector3)(bgPt), Quaternion.identity, new Vector3(1.0f, 1.0f, 1.0f));
+        Matrix4x4 bgOffset = Matrix4x4.TRS(-bgPt, Quaternion.identity, new Vector3(1.0f, 1.0f, 1.0f));
+        Matrix4x4 bgOffsetInverse = Matrix4x4.TRS(bgPt, Quaternion.identity, new Vector3(1.0f, 1.0f, 1.0f));
         wallpaperMaterial.SetMatrix("_Rotation", bgOffsetInverse * bgMatrix * bgOffset);
   	}
 }
