@@ -25,7 +25,7 @@ public class CameraButton : ButtonListener
 		float distance = Vector3.Distance(Camera.main.transform.position, positionWhenPressed);
 		// If the main camera moved more than 0.05 units since the press, the touch was a scroll,
 		// so no photo is taken.
-		if (distance > 5e-2f)
+		if (distance > 0.05f)
 			return;
 
 		Action();

@@ -34,7 +34,7 @@ public class FollowAnimation : MonoBehaviour {
 			positionToFollowInLocal.y *= tempOffset;
 			positionToFollowInLocal.z = 0;
 			// Scaled against a 60 fps frame. Responsiveness 0.1 at 1/60 s blends 10% per frame.
-			float blendFactor = (responsiveness/(0.016666668f)) * deltaTime;
+			float blendFactor = (responsiveness/(1f / 60f)) * deltaTime;
 			currentOffset = currentOffset * (1.0f-blendFactor) + positionToFollowInLocal* blendFactor;
 			gameObject.transform.position = gameObject.transform.position + currentOffset;
 		}

@@ -31,14 +31,13 @@ public class RotationAnimation : MonoBehaviour {
 			Vector3 positionToFollowInLocal = gameObject.transform.InverseTransformPoint(positionToFollow);
 			// Product of local x and y makes the roll's sign depend on the finger's quadrant.
 			float yRotOffset = positionToFollowInLocal.x * positionToFollowInLocal.y * tempOffset ;
-			float blendFactor = (responsiveness/(0.016666668f)) * deltaTime;
+			float blendFactor = (responsiveness/(1f / 60f)) * deltaTime;
 			animationOffset = animationOffset * (1.0f-blendFactor) + yRotOffset* blendFactor;
 			gameObject.transform.rotation = gameObject.transform.rotation * Quaternion.AngleAxis(animationOffset, new Vector3(0.0f,0.0f,1.0f));
 		}
 		else {
-			float tempFactor = returnFactor;
 			// A returnFactor between 0 and 1 decays the roll each call.
-			animationOffset = animationOffset*tempFactor;
+			animationOffset = animationOffset*returnFactor;
 			gameObject.transform.rotation = gameObject.transform.rotation * Quaternion.AngleAxis(animationOffset, new Vector3(0.0f,0.0f,1.0f));
 			timeSinceStarted = 0f;
 		}

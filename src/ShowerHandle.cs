@@ -164,7 +164,7 @@ public class ShowerHandle : MonoBehaviour {
 		
 		// Under 0.1 acceleration the handle counts as resting, which mutes the sound in
 		// SetInactive.
-		if (acceleration.magnitude < 1e-1f) {
+		if (acceleration.magnitude < 0.1f) {
 			isResting = true;
 		} else {
 			isResting = false;

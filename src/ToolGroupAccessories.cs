@@ -217,7 +217,7 @@ public class ToolGroupAccessories : MonoBehaviour {
 			angle += delta * 2.5f;
 			
 			activeAccessory.transform.rotation = 
-				Quaternion.Euler(new Vector3(0,0, angle));;
+				Quaternion.Euler(new Vector3(0,0, angle));
 			
 			previousAngle = fingerAngle();
 		}

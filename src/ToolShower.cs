@@ -89,10 +89,9 @@ public class ToolShower : ToolImplementation {
 	
 	bool didHitHead (Vector3 mousePosition)
 	{
-		Vector3 mousePositionTemp = mousePosition;
 		Ray ray = new Ray();
 
-		ray.origin = mousePositionTemp;
+		ray.origin = mousePosition;
 		// Casts straight down from the touch position, so water counts as hitting the head
 		// whenever the head lies below the nozzle.
 		ray.direction = Vector3.down;

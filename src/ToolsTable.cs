@@ -42,12 +42,10 @@ public class ToolsTable : MonoBehaviour {
 		toolSounds = (soundsHolder.GetComponent("ToolSounds") as ToolSounds);
 		
 		positions = new float[toolGroups.Count];
-		int k = 0;
 		foreach (ToolGroup toolGroup in toolGroups) {
 			// Indexed by groupIndex, so the group indexes must be exactly 0..Count-1 with no
 			// duplicates, or entries are left at 0 or go out of range.
 			positions[toolGroup.groupIndex] = toolGroup.gameObject.transform.localPosition.x;
-			k ++;
 		}
 		
 		Vector3 pos = paginationMarker.transform.position;
