@@ -2,8 +2,8 @@ using UnityEngine;
 using System.IO;
 
 /// <summary>
-/// One strand of a saved haircut. A record starts with the strand's name, so the reader can peek
-/// at it to tell whether another record follows.
+/// One strand of a saved haircut. A record starts with the strand's name; records follow one
+/// another to the end of the file.
 /// </summary>
 public class HairSaveData {
 	public string name;
