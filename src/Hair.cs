@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class Hair : MonoBehaviour {
 	
 	// A shaved stub is this long, and no strand gets shorter.
-	const float kMinimumLength = 0.08f;
+	public const float kMinimumLength = 0.08f;
 	const float kHairWidth = 0.035f;
 	const float kBeardWidth = 0.025f;
 	const float kMustacheWidth = 0.02f;
@@ -73,7 +73,7 @@ public class Hair : MonoBehaviour {
 		length = tip.magnitude * variance;
 		p = new Vector2[4];
 		for (int i = 0; i < 4; i++) {
-			p[i] = (Vector2) tip.normalized * length * i / 3;
+			p[i] = tip.normalized * length * i / 3;
 		}
 		
 		baseWidth = kHairWidth;

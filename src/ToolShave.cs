@@ -59,7 +59,7 @@ public class ToolShave : ToolImplementation {
 		if (distance < .07f) {
 			
 			hair.PlayHairCutoffFromIndex(0);
-			hair.length = .08f;
+			hair.length = Hair.kMinimumLength;
 			hair.customLineRenderer.width = hair.baseWidth;
 			hair.curlFactor = 0;
 			hair.frizzFactor = 0;
